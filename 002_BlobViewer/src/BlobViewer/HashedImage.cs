@@ -1,0 +1,89 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace BlobViewer
+{
+	public class HashedImage : IDisposable
+	{
+		private Bitmap image;
+
+		private string fingerprint;
+
+		public Bitmap CloneImage
+		{
+			get
+			{
+				// Each call returns a new copy, which the caller must dispose.
+				return (Bitmap)this.image.Clone();
+			}
+		}
+
+		public int ImageWidth
+		{
+			get
+			{
+				return this.image.Width;
+			}
+		}
+
+		public int ImageHeight
+		{
+			get
+			{
+				return this.image.Height;
+			}
+		}
+
+		public string Fingerprint
+		{
+			get
+			{
+				return this.fingerprint;
+			}
+		}
+
+		/// <summary>
+		/// The fingerprint hashes the raw bytes, so the same picture encoded differently gets a
+		/// different value.
+		/// </summary>
+		public HashedImage(byte[] bytes)
+		{
+			using (MemoryStream stream = new MemoryStream(bytes))
+			{
+				this.image = new Bitmap(stream);
+				this.ComputeFingerprint(bytes);
+			}
+		}
+
+		public void Dispose()
+		{
+			if (this.image != null)
+			{
+				this.image.Dispose();
+			}
+		}
+
+		private void ComputeFingerprint(byte[] bytes)
+		{
+			using (SHA1Managed sHA1Managed = new SHA1Managed())
+			{
+				string text = BitConverter.ToString(sHA1Managed.ComputeHash(bytes)).Replace(Strings.cQ(), Strings.b());
+				StringBuilder stringBuilder = new StringBuilder();
+				// Splits the text into five-character groups joined by '-'. Substring throws
+				// unless the length is a multiple of five.
+				for (int i = 0; i < text.Length; i += 5)
+				{
+					if (i > 0)
+					{
+						stringBuilder.Append('-');
+					}
+					stringBuilder.Append(text.Substring(i, 5));
+				}
+				this.fingerprint = stringBuilder.ToString();
+			}
+		}
+	}
+}
