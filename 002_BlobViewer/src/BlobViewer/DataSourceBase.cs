@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using dr;
 
 namespace BlobViewer
 {

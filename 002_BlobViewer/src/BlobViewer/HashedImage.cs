@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using dr;
 
 namespace BlobViewer
 {

@@ -7,6 +7,7 @@ using System.IO;
 using Net2Query.Properties;
 using System.Reflection;
 using System.Threading;
+using dr;
 
 namespace BlobViewer
 {

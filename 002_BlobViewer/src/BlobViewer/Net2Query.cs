@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using Net2Query.Properties;
+using dr;
 
 namespace BlobViewer
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using dr;
 
 namespace BlobViewer
 {

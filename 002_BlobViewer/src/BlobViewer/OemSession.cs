@@ -4,6 +4,7 @@ using System.Data;
 using Paxton.Net2.OemClientLibrary;
 
 using log4net;
+using dr;
 
 namespace BlobViewer
 {
