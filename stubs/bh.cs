@@ -128,6 +128,7 @@ namespace ba
         public static string ap() => "bh.ap";
         public static string aq() => "bh.aq";
         public static string ar() => "bh.ar";
+        public static string @as() => "bh.as";
         public static string at() => "bh.at";
         public static string au() => "bh.au";
         public static string av() => "bh.av";

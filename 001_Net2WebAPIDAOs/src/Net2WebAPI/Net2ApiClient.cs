@@ -1,6 +1,7 @@
 using Microsoft.AspNet.SignalR.Client;
 using Microsoft.AspNet.SignalR.Client.Http;
 using Net2WebAPI.DAOs;
+using Net2WebAPI.Exceptions;
 using Newtonsoft.Json;
 using RestSharp;
 using RestSharp.Interceptors;
@@ -152,7 +153,7 @@ namespace Net2WebAPI
             {
                 if (this.authorizationRequest == null)
                 {
-                    throw new c(ba.bh.a());
+                    throw new ApiException(ba.bh.a());
                 }
                 System.Threading.ThreadStart threadStart = new System.Threading.ThreadStart(this.SignalRMonitor);
                 this.signalRThread = new System.Threading.Thread(threadStart);
@@ -210,7 +211,7 @@ namespace Net2WebAPI
         public ApiAccessLevelDetails AddAccessLevel(ApiAccessLevelDetails accessLevel)
         {
             if (accessLevel == null)
-                throw new c(ba.bh.i());
+                throw new ApiException(ba.bh.i());
             RestRequest request = new RestRequest(ba.bh.g());
             request.AddJsonBody<ApiAccessLevelDetails>(accessLevel);
             this.Authorize(request);
@@ -220,7 +221,7 @@ namespace Net2WebAPI
         public ApiAccessLevelDetails UpdateAccessLevel(ApiAccessLevelDetails accessLevel)
         {
             if (accessLevel == null || !accessLevel.ID.HasValue)
-                throw new c(ba.bh.J());
+                throw new ApiException(ba.bh.J());
             RestRequest request = new RestRequest(string.Format(ba.bh.H(), ba.bh.h(), accessLevel.ID));
             request.AddJsonBody<ApiAccessLevelDetails>(accessLevel);
             this.Authorize(request);
@@ -278,10 +279,10 @@ namespace Net2WebAPI
                 authorization = client.Post<ApiAuthorization>(request);
                 return null;
             }
-            catch (D ex)
+            catch (ApiMFAException ex)
             {
-                if (ex.a() != null)
-                    return ex.a();
+                if (ex.Challenge != null)
+                    return ex.Challenge;
                 throw ex;
             }
         }
@@ -289,7 +290,7 @@ namespace Net2WebAPI
         public void RequestMFAChallenge(ApiMFAChallengeTypeReq challengeType)
         {
             if (challengeType == null || string.IsNullOrWhiteSpace(challengeType.ChallengeToken) || string.IsNullOrWhiteSpace(challengeType.ChallengeType))
-                throw new c(ba.bh.M());
+                throw new ApiException(ba.bh.M());
             RestRequest request = new RestRequest(ba.bh.m());
             request.AddJsonBody<ApiMFAChallengeTypeReq>(challengeType);
             this.client.Post(request);
@@ -298,7 +299,7 @@ namespace Net2WebAPI
         public void SubmitMFACode(ApiMFAChallengeCodeReq challengeCode)
         {
             if (challengeCode == null || string.IsNullOrWhiteSpace(challengeCode.ChallengeToken) || string.IsNullOrWhiteSpace(challengeCode.Code))
-                throw new c(ba.bh.N());
+                throw new ApiException(ba.bh.N());
             RestRequest request = new RestRequest(ba.bh.n());
             request.AddJsonBody<ApiMFAChallengeCodeReq>(challengeCode);
             this.client.Post(request);
@@ -307,7 +308,7 @@ namespace Net2WebAPI
         public void RequestMFAAccessToken(ApiMFAAccessTokenReq accessTokenRequest)
         {
             if (accessTokenRequest == null || string.IsNullOrWhiteSpace(accessTokenRequest.ChallengeToken) || string.IsNullOrWhiteSpace(accessTokenRequest.GrantType))
-                throw new c(ba.bh.O());
+                throw new ApiException(ba.bh.O());
             RestRequest request = new RestRequest(ba.bh.l());
             request.AddJsonBody<ApiMFAAccessTokenReq>(accessTokenRequest);
             this.authorization = this.client.Post<ApiAuthorization>(request);
@@ -323,7 +324,7 @@ namespace Net2WebAPI
         public ApiCommandDoorResponse OpenDoor(ApiCommandDoor command)
         {
             if (command == null)
-                throw new c(ba.bh.P());
+                throw new ApiException(ba.bh.P());
             RestRequest request = new RestRequest(ba.bh.p());
             request.AddJsonBody<ApiCommandDoor>(command);
             this.Authorize(request);
@@ -333,7 +334,7 @@ namespace Net2WebAPI
         public ApiCommandDoorResponse CloseDoor(ApiCommandDoor command)
         {
             if (command == null)
-                throw new c(ba.bh.P());
+                throw new ApiException(ba.bh.P());
             RestRequest request = new RestRequest(ba.bh.Q());
             request.AddJsonBody<ApiCommandDoor>(command);
             this.Authorize(request);
@@ -343,7 +344,7 @@ namespace Net2WebAPI
         public ApiCommandDoorResponse HoldDoorOpen(ApiCommandDoor command)
         {
             if (command == null)
-                throw new c(ba.bh.P());
+                throw new ApiException(ba.bh.P());
             RestRequest request = new RestRequest(ba.bh.q());
             request.AddJsonBody<ApiCommandDoor>(command);
             this.Authorize(request);
@@ -353,7 +354,7 @@ namespace Net2WebAPI
         public ApiCommandAntiPassbackResetResponse ResetAntiPassback(ApiCommandAntiPassbackReset command)
         {
             if (command == null)
-                throw new c(ba.bh.R());
+                throw new ApiException(ba.bh.R());
             RestRequest request = new RestRequest(ba.bh.r());
             request.AddJsonBody<ApiCommandAntiPassbackReset>(command);
             this.Authorize(request);
@@ -363,7 +364,7 @@ namespace Net2WebAPI
         public ApiCommandDoorResponse ReleaseDoor(ApiCommandDoor command)
         {
             if (command == null)
-                throw new c(ba.bh.P());
+                throw new ApiException(ba.bh.P());
             RestRequest request = new RestRequest(ba.bh.S());
             request.AddJsonBody<ApiCommandDoor>(command);
             this.Authorize(request);
@@ -373,7 +374,7 @@ namespace Net2WebAPI
         public ApiCommandControlLockdownResponse ControlLockdown(ApiCommandControlLockdown command)
         {
             if (command == null)
-                throw new c(ba.bh.s());
+                throw new ApiException(ba.bh.s());
             RestRequest request = new RestRequest(ba.bh.T());
             request.AddJsonBody<ApiCommandControlLockdown>(command);
             this.Authorize(request);
@@ -383,7 +384,7 @@ namespace Net2WebAPI
         public ApiCommandControlDoorResponse ControlDoor(ApiCommandControlDoor command)
         {
             if (command == null)
-                throw new c(ba.bh.t());
+                throw new ApiException(ba.bh.t());
             RestRequest request = new RestRequest(ba.bh.U());
             request.AddJsonBody<ApiCommandControlDoor>(command);
             this.Authorize(request);
@@ -393,7 +394,7 @@ namespace Net2WebAPI
         public void SilenceAlarms(ApiCommandSilenceAlarms command)
         {
             if (command == null || command.SerialNumbers == null)
-                throw new c(ba.bh.u());
+                throw new ApiException(ba.bh.u());
             RestRequest request = new RestRequest(ba.bh.V());
             request.AddJsonBody<ApiCommandSilenceAlarms>(command);
             this.Authorize(request);
@@ -403,7 +404,7 @@ namespace Net2WebAPI
         public void StartFlash(ApiCommandFlash command)
         {
             if (command == null || !command.ACUAddress.HasValue || !command.ReaderID.HasValue)
-                throw new c(ba.bh.v());
+                throw new ApiException(ba.bh.v());
             RestRequest request = new RestRequest(ba.bh.W());
             request.AddJsonBody<ApiCommandFlash>(command);
             this.Authorize(request);
@@ -413,7 +414,7 @@ namespace Net2WebAPI
         public void StopFlash(ApiCommandFlash command)
         {
             if (command == null || !command.ACUAddress.HasValue || !command.ReaderID.HasValue)
-                throw new c(ba.bh.v());
+                throw new ApiException(ba.bh.v());
             RestRequest request = new RestRequest(ba.bh.w());
             request.AddJsonBody<ApiCommandFlash>(command);
             this.Authorize(request);
@@ -437,7 +438,7 @@ namespace Net2WebAPI
         public ApiCustomDay AddCustomDay(ApiCustomDay customDay)
         {
             if (customDay == null)
-                throw new c(ba.bh.Y());
+                throw new ApiException(ba.bh.Y());
             RestRequest request = new RestRequest(ba.bh.X());
             request.AddJsonBody<ApiCustomDay>(customDay);
             this.Authorize(request);
@@ -447,7 +448,7 @@ namespace Net2WebAPI
         public void UpdateCustomDay(ApiCustomDay customDay)
         {
             if (customDay == null || !customDay.ID.HasValue)
-                throw new c(ba.bh.y());
+                throw new ApiException(ba.bh.y());
             RestRequest request = new RestRequest(string.Format(ba.bh.x(), ba.bh.h(), customDay.ID));
             request.AddJsonBody<ApiCustomDay>(customDay);
             this.Authorize(request);
@@ -478,7 +479,7 @@ namespace Net2WebAPI
         public ApiNameId AddDepartment(ApiNameId department)
         {
             if (department == null)
-                throw new c(ba.bh.aA());
+                throw new ApiException(ba.bh.aA());
             RestRequest request = new RestRequest(ba.bh.Z());
             request.AddJsonBody<ApiNameId>(department);
             this.Authorize(request);
@@ -488,7 +489,7 @@ namespace Net2WebAPI
         public void UpdateDepartment(ApiNameId department)
         {
             if (department == null || !department.ID.HasValue)
-                throw new c(ba.bh.aa());
+                throw new ApiException(ba.bh.aa());
             RestRequest request = new RestRequest(string.Format(ba.bh.z(), ba.bh.h(), department.ID));
             request.AddJsonBody<ApiNameId>(department);
             this.Authorize(request);
@@ -568,7 +569,7 @@ namespace Net2WebAPI
         public void SetDoorOpenTime(ApiDoorOpenTime doorOpenTime)
         {
             if (doorOpenTime == null)
-                throw new c(ba.bh.af());
+                throw new ApiException(ba.bh.af());
             RestRequest request = new RestRequest(ba.bh.aG());
             request.AddJsonBody<ApiDoorOpenTime>(doorOpenTime);
             this.Authorize(request);
@@ -628,7 +629,7 @@ namespace Net2WebAPI
         public void AddEvent(ApiAddEvent addEvent)
         {
             if (addEvent == null)
-                throw new c(ba.bh.ak());
+                throw new ApiException(ba.bh.ak());
             RestRequest request = new RestRequest(ba.bh.ai());
             request.AddJsonBody(addEvent);
             this.Authorize(request);
@@ -713,7 +714,7 @@ namespace Net2WebAPI
         public void SetIOBoardRelays(int id, List<ApiIOBoardRelay> relays)
         {
             if (relays == null)
-                throw new c(ba.bh.ap());
+                throw new ApiException(ba.bh.ap());
             RestRequest request = new RestRequest(string.Format(ba.bh.aQ(), ba.bh.h(), id));
             request.AddJsonBody(relays);
             this.Authorize(request);
@@ -758,7 +759,7 @@ namespace Net2WebAPI
         public void AddRollCallReportItemUser(int reportId, int itemId, ApiNameId user)
         {
             if (user == null)
-                throw new c(ba.bh.aT());
+                throw new ApiException(ba.bh.aT());
             RestRequest request = new RestRequest(string.Format(ba.bh.at(), ba.bh.h(), reportId, itemId));
             request.AddJsonBody<ApiNameId>(user);
             this.Authorize(request);
@@ -770,6 +771,33 @@ namespace Net2WebAPI
             RestRequest request = new RestRequest(string.Format(ba.bh.aU(), ba.bh.h(), reportId, itemId, userId));
             this.Authorize(request);
             this.client.Delete(request);
+        }
+
+        /// <summary>
+        /// Answers before sign-in, so it also serves as a reachability check.
+        /// </summary>
+        public string GetServerAlarmStatus()
+        {
+            RestRequest request = new RestRequest(ApiBasePath + "alarms/status");
+            return this.client.Get(request).Content;
+        }
+
+        public ApiOperator GetCurrentUser()
+        {
+            RestRequest request = new RestRequest(ApiBasePath + "operators/current");
+            this.Authorize(request);
+            return this.client.Get<ApiOperator>(request);
+        }
+
+        /// <summary>
+        /// Ends the session this client holds: the live events stop and the token and credentials
+        /// are dropped, so later calls need a new sign-in.
+        /// </summary>
+        public void Logout()
+        {
+            StopSignalR();
+            this.authorization = null;
+            this.authorizationRequest = null;
         }
 
         public ApiServerFeatures GetServerFeatures()
@@ -817,7 +845,7 @@ namespace Net2WebAPI
         public ApiSetTemporaryAccessResponse SetUserTemporaryAccess(int userId, ApiTemporaryAccess temporaryAccess)
         {
             if (temporaryAccess == null)
-                throw new c(ba.bh.ax());
+                throw new ApiException(ba.bh.ax());
             RestRequest request = new RestRequest(string.Format(ba.bh.aX(), ba.bh.h(), userId));
             request.AddJsonBody(temporaryAccess);
             this.Authorize(request);
@@ -827,7 +855,7 @@ namespace Net2WebAPI
         public ApiSetTemporaryAccessDepartmentResponse SetDepartmentTemporaryAccess(int departmentId, ApiTemporaryAccess temporaryAccess)
         {
             if (temporaryAccess == null)
-                throw new c(ba.bh.ax());
+                throw new ApiException(ba.bh.ax());
             RestRequest request = new RestRequest(string.Format(ba.bh.aY(), ba.bh.h(), departmentId));
             request.AddJsonBody(temporaryAccess);
             this.Authorize(request);
@@ -851,7 +879,7 @@ namespace Net2WebAPI
         public void DeleteUsersTemporaryAccess(List<int> userIds)
         {
             if (userIds == null)
-                throw new c(ba.bh.aZ());
+                throw new ApiException(ba.bh.aZ());
             RestRequest request = new RestRequest(ba.bh.az());
             request.AddJsonBody<List<int>>(userIds);
             this.Authorize(request);
@@ -861,7 +889,7 @@ namespace Net2WebAPI
         public void ClockIn(ApiClock clock)
         {
             if (clock == null)
-                throw new c(ba.bh.BA());
+                throw new ApiException(ba.bh.BA());
             RestRequest request = new RestRequest(ba.bh.Ba());
             request.AddJsonBody(clock);
             this.Authorize(request);
@@ -871,7 +899,7 @@ namespace Net2WebAPI
         public void ClockOut(ApiClock clock)
         {
             if (clock == null)
-                throw new c(ba.bh.BB());
+                throw new ApiException(ba.bh.BB());
             RestRequest request = new RestRequest(ba.bh.Bb());
             request.AddJsonBody(clock);
             this.Authorize(request);
@@ -902,7 +930,7 @@ namespace Net2WebAPI
         public ApiTimezoneDetails AddTimezone(ApiTimezoneDetails timezone)
         {
             if (timezone == null)
-                throw new c(ba.bh.Bd());
+                throw new ApiException(ba.bh.Bd());
             RestRequest request = new RestRequest(ba.bh.BC());
             request.AddJsonBody(timezone);
             this.Authorize(request);
@@ -912,7 +940,7 @@ namespace Net2WebAPI
         public ApiTimezoneDetails UpdateTimezone(ApiTimezoneDetails timezone)
         {
             if (timezone == null || !timezone.ID.HasValue)
-                throw new c(ba.bh.BE());
+                throw new ApiException(ba.bh.BE());
             RestRequest request = new RestRequest(string.Format(ba.bh.Bc(), ba.bh.h(), timezone.ID));
             request.AddJsonBody(timezone);
             this.Authorize(request);
@@ -957,7 +985,7 @@ namespace Net2WebAPI
         public ApiUser AddUser(ApiUser user)
         {
             if (user == null)
-                throw new c(ba.bh.Bg());
+                throw new ApiException(ba.bh.Bg());
             RestRequest request = new RestRequest(ba.bh.Be());
             request.AddJsonBody(user);
             this.Authorize(request);
@@ -967,7 +995,7 @@ namespace Net2WebAPI
         public ApiUser UpdateUser(ApiUser user)
         {
             if (user == null || !user.ID.HasValue)
-                throw new c(ba.bh.BH());
+                throw new ApiException(ba.bh.BH());
             RestRequest request = new RestRequest(string.Format(ba.bh.BG(), ba.bh.h(), user.ID));
             request.AddJsonBody(user);
             this.Authorize(request);
@@ -984,7 +1012,7 @@ namespace Net2WebAPI
         public void DeleteUsers(List<int> userIds, bool purge = false)
         {
             if (userIds == null)
-                throw new c(ba.bh.BI());
+                throw new ApiException(ba.bh.BI());
             RestRequest request = new RestRequest(ba.bh.Be()).AddParameter(ba.bh.Bh(), purge.ToString(), true);
             request.AddJsonBody<List<int>>(userIds);
             this.Authorize(request);
@@ -1001,7 +1029,7 @@ namespace Net2WebAPI
         public void SetUserDepartment(int userId, ApiNameId department)
         {
             if (department == null || !department.ID.HasValue)
-                throw new c(ba.bh.BJ());
+                throw new ApiException(ba.bh.BJ());
             RestRequest request = new RestRequest(string.Format(ba.bh.Bi(), ba.bh.h(), userId));
             request.AddJsonBody(department);
             this.Authorize(request);
@@ -1032,7 +1060,7 @@ namespace Net2WebAPI
         public ApiToken AddUserToken(int userId, ApiToken token)
         {
             if (token == null)
-                throw new c(ba.bh.Bk());
+                throw new ApiException(ba.bh.Bk());
             RestRequest request = new RestRequest(string.Format(ba.bh.Bj(), ba.bh.h(), userId));
             request.AddJsonBody(token);
             this.Authorize(request);
@@ -1042,7 +1070,7 @@ namespace Net2WebAPI
         public void UpdateUserToken(int userId, ApiToken token)
         {
             if (token == null || !token.ID.HasValue)
-                throw new c(ba.bh.BL());
+                throw new ApiException(ba.bh.BL());
             RestRequest request = new RestRequest(string.Format(ba.bh.BK(), ba.bh.h(), userId, token.ID));
             request.AddJsonBody(token);
             this.Authorize(request);
@@ -1080,7 +1108,7 @@ namespace Net2WebAPI
         public ApiCustomFieldName UpdateCustomFieldName(ApiCustomFieldName customFieldName)
         {
             if (customFieldName == null || !customFieldName.ID.HasValue || customFieldName.ID.Value < 1 || customFieldName.ID.Value > 15)
-                throw new c(ba.bh.BN());
+                throw new ApiException(ba.bh.BN());
             RestRequest request = new RestRequest(string.Format(ba.bh.Bm(), ba.bh.h(), customFieldName.ID));
             request.AddJsonBody(customFieldName);
             this.Authorize(request);
@@ -1098,7 +1126,7 @@ namespace Net2WebAPI
         public void SetUserImage(int userId, byte[] image)
         {
             if (image == null || image.Length == 0)
-                throw new c(ba.bh.BO());
+                throw new ApiException(ba.bh.BO());
             RestRequest request = new RestRequest(string.Format(ba.bh.Bn(), ba.bh.h(), userId));
             request.AddJsonBody(new ApiBase64() { Base64Data = Convert.ToBase64String(image) });
             this.Authorize(request);
@@ -1130,7 +1158,7 @@ namespace Net2WebAPI
         public ApiNameId AddUserGroup(ApiNameId userGroup)
         {
             if (userGroup == null)
-                throw new c(ba.bh.Bp());
+                throw new ApiException(ba.bh.Bp());
             RestRequest request = new RestRequest(ba.bh.Bo());
             request.AddJsonBody(userGroup);
             this.Authorize(request);
@@ -1140,7 +1168,7 @@ namespace Net2WebAPI
         public ApiNameId UpdateUserGroup(ApiNameId userGroup)
         {
             if (userGroup == null || !userGroup.ID.HasValue)
-                throw new c(ba.bh.BQ());
+                throw new ApiException(ba.bh.BQ());
             RestRequest request = new RestRequest(string.Format(ba.bh.BP(), ba.bh.h(), userGroup.ID));
             request.AddJsonBody(userGroup);
             this.Authorize(request);
@@ -1360,7 +1388,7 @@ namespace Net2WebAPI
                 }
             }
             catch { }
-            throw new D(response.StatusCode, message, challenge);
+            throw new ApiMFAException(response.StatusCode, message, challenge);
         }
 
         /// <summary>
@@ -1418,7 +1446,7 @@ namespace Net2WebAPI
             Task task;
             if (this.ignoreCertificateErrors)
             {
-                b httpClient = new b();
+                TrustingHttpClient httpClient = new TrustingHttpClient();
                 task = this.hubConnection.Start((IHttpClient)httpClient);
             }
             else

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Net2WebAPI;
 using Net2WebAPI.DAOs;
 
 namespace BlobViewer
@@ -12,7 +13,7 @@ namespace BlobViewer
     /// </summary>
     public class MfaWebClient : DataSourceBase
     {
-        private WebApiClient restAPIClient;
+        private Net2ApiClient restAPIClient;
 
         public override List<string> GetSystemObjects()
         {
@@ -32,7 +33,7 @@ namespace BlobViewer
         {
             // Any earlier client logs out first, so one instance holds one session.
             Disconnect();
-            restAPIClient = new WebApiClient(serverName, serverPort, 10000, useHttps);
+            restAPIClient = new Net2ApiClient(serverName, serverPort, 10000, useHttps);
             try
             {
                 // The alarm status call serves as the reachability check. Any exception means not
@@ -53,7 +54,7 @@ namespace BlobViewer
             ApiMFAChallenge ret;
             try
             {
-                ret = restAPIClient.MFAChallenge(null, username, password);
+                ret = restAPIClient.Authenticate(null, username, password);
 
                 if (ret != null)
                 {
@@ -80,7 +81,7 @@ namespace BlobViewer
         {
             RequireConnection(restAPIClient);
 
-            restAPIClient.MFAChallengeType(new ApiMFAChallengeTypeReq()
+            restAPIClient.RequestMFAChallenge(new ApiMFAChallengeTypeReq()
             {
                 ChallengeToken = challengeToken,
                 ChallengeType = challengeType,
@@ -91,7 +92,7 @@ namespace BlobViewer
         {
             RequireConnection(restAPIClient);
 
-            restAPIClient.MFACode(new ApiMFAChallengeCodeReq()
+            restAPIClient.SubmitMFACode(new ApiMFAChallengeCodeReq()
             {
                 ChallengeToken = challengeToken,
                 Code = code
@@ -99,10 +100,10 @@ namespace BlobViewer
 
             // The access token is requested straight after the code with the same challenge token.
             // No result is checked, so only exceptions report failure.
-            restAPIClient.MFAAccessToken(new ApiMFAAccessTokenReq()
+            restAPIClient.RequestMFAAccessToken(new ApiMFAAccessTokenReq()
             {
                 GrantType = "http://net2.paxton.co.uk/net2.mfa",
-                ClientID = WebApiClient.CLIENT_ID,
+                ClientID = Net2ApiClient.DefaultClientId,
                 ChallengeToken = challengeToken
             });
         }
