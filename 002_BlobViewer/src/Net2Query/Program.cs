@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Net2Query.View;
+using BlobViewer;
 
 namespace Net2Query
 {
@@ -41,9 +42,9 @@ namespace Net2Query
                 // them apart.
                 switch (mainForm.DBType)
                 {
-                    case DBSelectForm.DbType.DB_COMPACT35:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot1:
                         return Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"SqlServerCe35\System.Data.SqlServerCe.dll"));
-                    case DBSelectForm.DbType.DB_COMPACT40:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot2:
                         return Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"SqlServerCe40\System.Data.SqlServerCe.dll"));
                 }
             }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Text;
+using BlobViewer;
 
 namespace Net2Query.Controller
 {
@@ -76,8 +77,8 @@ namespace Net2Query.Controller
 
 		public string CleanQuery(string query)
 		{
-			return StringUtils.StripWhitespace(
-				StringUtils.StripComments(query, false, false));
+			return StringCleaner.TrimLines(
+				StringCleaner.ApplyTemplates(query, false, false));
 		}
 
 		protected void CheckLogic(object obj)

@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Net2Query.Model;
 using Net2Query.View;
+using BlobViewer;
 
 namespace Net2Query.Controller
 {
@@ -238,29 +239,29 @@ namespace Net2Query.Controller
 		/// </summary>
 		private DataSet HandleAccessLevelDetail()
 		{
-			IntForm idForm = new IntForm("Enter accesslevel id");
+			NumberDialog idForm = new NumberDialog("Enter accesslevel id");
 			if (idForm.ShowDialog() != DialogResult.OK) {
 				return null;
 			}
-			return HandleAccessLevelDetail(idForm.Value);
+			return HandleAccessLevelDetail(idForm.Number);
 		}
 
 		private DataSet HandleUserAccessLevelsAdvancedPermissions()
 		{
-			IntForm idForm = new IntForm("Enter user id");
+			NumberDialog idForm = new NumberDialog("Enter user id");
 			if (idForm.ShowDialog() != DialogResult.OK) {
 				return null;
 			}
-			return HandleUserAccessLevelsAdvancedPermissions(idForm.Value);
+			return HandleUserAccessLevelsAdvancedPermissions(idForm.Number);
 		}
 
 		private DataSet HandleUserIndividualAccessAdvancedPermissions()
 		{
-			IntForm idForm = new IntForm("Enter user id");
+			NumberDialog idForm = new NumberDialog("Enter user id");
 			if (idForm.ShowDialog() != DialogResult.OK) {
 				return null;
 			}
-			return HandleUserIndividualAccessAdvancedPermissions(idForm.Value);
+			return HandleUserIndividualAccessAdvancedPermissions(idForm.Number);
 		}
 
 		private DataSet HandleAccessLevelDetail(int accessLevelId)
@@ -283,11 +284,11 @@ namespace Net2Query.Controller
 
 		private DataSet HandleViewIOBoardInputs()
 		{
-			IntForm idForm = new IntForm("Enter board id");
+			NumberDialog idForm = new NumberDialog("Enter board id");
 			if (idForm.ShowDialog() != DialogResult.OK) {
 				return null;
 			}
-			return HandleViewIOBoardInputs(idForm.Value);
+			return HandleViewIOBoardInputs(idForm.Number);
 		}
 
 		private DataSet HandleViewIOBoardInputs(int boardId)
@@ -298,11 +299,11 @@ namespace Net2Query.Controller
 
 		private DataSet HandleViewIOBoardOutputs()
 		{
-			IntForm idForm = new IntForm("Enter board id");
+			NumberDialog idForm = new NumberDialog("Enter board id");
 			if (idForm.ShowDialog() != DialogResult.OK) {
 				return null;
 			}
-			return HandleViewIOBoardOutputs(idForm.Value);
+			return HandleViewIOBoardOutputs(idForm.Number);
 		}
 
 		private DataSet HandleViewIOBoardOutputs(int boardId)
@@ -313,11 +314,11 @@ namespace Net2Query.Controller
 
 		private DataSet HandleViewCards()
 		{
-			IntForm idForm = new IntForm("Enter user id");
+			NumberDialog idForm = new NumberDialog("Enter user id");
 			if (idForm.ShowDialog() != DialogResult.OK) {
 				return null;
 			}
-			return HandleViewCards(idForm.Value);
+			return HandleViewCards(idForm.Number);
 		}
 
 		private DataSet HandleViewCards(int userId)
@@ -328,11 +329,11 @@ namespace Net2Query.Controller
 
 		private DataSet HandleViewTimezoneBlocks()
 		{
-			IntForm idForm = new IntForm("Enter timezone id");
+			NumberDialog idForm = new NumberDialog("Enter timezone id");
 			if (idForm.ShowDialog() != DialogResult.OK) {
 				return null;
 			}
-			return HandleViewTimezoneBlocks(idForm.Value);
+			return HandleViewTimezoneBlocks(idForm.Number);
 		}
 
 		private DataSet HandleViewTimezoneBlocks(int timezoneId)

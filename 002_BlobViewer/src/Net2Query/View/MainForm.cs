@@ -13,6 +13,7 @@ using Net2Query.Controller;
 using Net2Query.View;
 using Net2Query.Properties;
 using System.Linq;
+using BlobViewer;
 
 namespace Net2Query.View {
     public class MainForm : Form {
@@ -27,7 +28,7 @@ namespace Net2Query.View {
         private ToolTip m_ToolTip;
         private bool m_TableTipped;
         private int m_NextTabNr = 1;
-        private SplashForm m_SplashForm;
+        private AboutDialog m_SplashForm;
         private BaseLogic m_Logic;
         private List<string> m_PrefabQueries;
         private Label m_PleaseConnect;
@@ -35,7 +36,7 @@ namespace Net2Query.View {
         private bool m_ConnectedToNet2 = false;
 
         public bool DoRun { get; set; }
-        public DBSelectForm.DbType DBType { get; private set; }
+        public DatabaseSelectDialog.DatabaseIndex DBType { get; private set; }
 
         public MainForm() {
             DoRun = true;
@@ -360,7 +361,7 @@ namespace Net2Query.View {
             AddNewTab(null);
 
             // check with what database type the user wants to work
-            DBSelectForm dbSelectForm = new DBSelectForm();
+            DatabaseSelectDialog dbSelectForm = new DatabaseSelectDialog();
             // Cancelling leaves the form disconnected, because Disconnect has already run.
             if (dbSelectForm.ShowDialog() != DialogResult.OK) {
                 // user wants to leave
@@ -370,17 +371,17 @@ namespace Net2Query.View {
 
             try {
                 // setup connection to db server
-                DBType = dbSelectForm.SelectedDB;
+                DBType = dbSelectForm.SelectedDatabase;
                 switch (DBType) {
-                    case DBSelectForm.DbType.DB_NATIVE:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot0:
                         success = SetupDBLogic();
                         break;
-                    case DBSelectForm.DbType.DB_COMPACT35:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot1:
                         success = SetupCompactDBLogic();
                         break;
                     // Compact 3.5 and 4.0 files share the same logic. Any other selection is
                     // treated as Net2.
-                    case DBSelectForm.DbType.DB_COMPACT40:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot2:
                         success = SetupCompactDBLogic();
                         break;
                     default:
@@ -432,9 +433,9 @@ namespace Net2Query.View {
                 return false;
             }
 
-            AuthenticateNet2Form authForm = new AuthenticateNet2Form();
-            authForm.Host = connectForm.Host;
-            authForm.SetUsers(net2Logic.GetOperatorDict());
+            UserPickerForm authForm = new UserPickerForm();
+            authForm.ShowStatus(connectForm.Host);
+            authForm.LoadUsers(net2Logic.GetOperatorDict());
             if (authForm.ShowDialog() != DialogResult.OK) {
                 // aborted
                 return false;
@@ -442,10 +443,10 @@ namespace Net2Query.View {
 
             // authenticate
             using (new WaitCursor()) {
-                success = net2Logic.Authenticate(authForm.SelectedId, authForm.Password);
+                success = net2Logic.Authenticate(authForm.GetSelectedUserId(), authForm.GetPassword());
             }
             if (!success) {
-                ShowError(String.Format("Failed to authenticate to Net2 as {0}", authForm.SelectedName));
+                ShowError(String.Format("Failed to authenticate to Net2 as {0}", authForm.GetSelectedUserName()));
                 return false;
             }
 
@@ -731,20 +732,20 @@ namespace Net2Query.View {
             if (!m_ConnectedToNet2) {
                 // show the splash form
                 bgwSplash.RunWorkerAsync();
-                m_SplashForm = new SplashForm("Net2Query Tool");
-                m_SplashForm.CloseButtonVisible = false;
-                m_SplashForm.Version = m_FullVersion;
+                m_SplashForm = new AboutDialog("Net2Query Tool");
+                m_SplashForm.SetCloseVisible = false;
+                m_SplashForm.SetMiddleText = m_FullVersion;
                 m_SplashForm.ShowDialog();
             }
         }
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e) {
             if (m_SplashForm == null) {
-                m_SplashForm = new SplashForm("Net2Query Tool");
-                m_SplashForm.Version = m_FullVersion;
+                m_SplashForm = new AboutDialog("Net2Query Tool");
+                m_SplashForm.SetMiddleText = m_FullVersion;
             }
             // show the splash form
-            m_SplashForm.CloseButtonVisible = true;
+            m_SplashForm.SetCloseVisible = true;
             // The same splash form is reused, now with its close button because no worker closes
             // it.
             m_SplashForm.ShowDialog();
@@ -754,7 +755,7 @@ namespace Net2Query.View {
             // Shown only after command-line connection succeeded, so no connect dialog is needed
             // here.
             if (m_ConnectedToNet2) {
-                DBType = DBSelectForm.DbType.DB_NET2;
+                DBType = DatabaseSelectDialog.DatabaseIndex.Slot3;
                 AddNewTab(null);
                 ShowConnected(true);
                 // populate prefab queries
@@ -1013,10 +1014,10 @@ namespace Net2Query.View {
         }
 
         private void btnPrefabQuery_Click(object sender, EventArgs e) {
-            PrefabSelectForm prefabForm = new PrefabSelectForm();
-            prefabForm.PrefabQueries = m_PrefabQueries;
+            ListPickerDialog prefabForm = new ListPickerDialog();
+            prefabForm.SetChoices = m_PrefabQueries;
             if (prefabForm.ShowDialog() == DialogResult.OK) {
-                GetCurQueryBox().Text = prefabForm.SelectedQuery;
+                GetCurQueryBox().Text = prefabForm.SelectedChoice;
                 if (GetCurQueryBox().Text.Length > 0) {
                     DoQuery();
                 }
@@ -1081,26 +1082,26 @@ namespace Net2Query.View {
 
         private void stripWhitespaceToolStripMenuItem_Click(object sender, EventArgs e) {
             TextBox tb = GetCurQueryBox();
-            tb.Text = StringUtils.StripWhitespace(tb.Text);
+            tb.Text = StringCleaner.TrimLines(tb.Text);
         }
 
         private void stripCodeFragmentsToolStripMenuItem_Click(object sender, EventArgs e) {
             TextBox tb = GetCurQueryBox();
-            tb.Text = StringUtils.StripCodeFragments(tb.Text);
+            tb.Text = StringCleaner.StripSeparators(tb.Text);
         }
 
         private void stripCommentsToolStripMenuItem_Click(object sender, EventArgs e) {
             TextBox tb = GetCurQueryBox();
-            tb.Text = StringUtils.StripComments(tb.Text, false, false);
+            tb.Text = StringCleaner.ApplyTemplates(tb.Text, false, false);
         }
 
         private void renameQueryTabToolStripMenuItem_Click(object sender, EventArgs e) {
             TabPage tabPage = tabControlQueries.SelectedTab;
             if (tabPage != null) {
-                RenameForm renameForm = new RenameForm("Rename query tab");
-                renameForm.Value = tabPage.Text;
+                TextInputDialog renameForm = new TextInputDialog("Rename query tab");
+                renameForm.InputText = tabPage.Text;
                 if (renameForm.ShowDialog() == DialogResult.OK) {
-                    tabPage.Text = renameForm.Value;
+                    tabPage.Text = renameForm.InputText;
                 }
             }
         }
