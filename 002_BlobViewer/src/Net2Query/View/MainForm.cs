@@ -949,7 +949,7 @@ namespace Net2Query.View {
                 } else {
                     DataGridViewCell cell = GetCell(e.RowIndex, e.ColumnIndex);
                     if (cell.Value is Byte[]) {
-                        using (BinaryForm bf = new BinaryForm(cell)) {
+                        using (BlobViewer.BlobViewerForm bf = new BlobViewer.BlobViewerForm(cell)) {
                             bf.ShowDialog();
                         }
                     }
