@@ -416,7 +416,7 @@ namespace Net2Query.View {
             m_Logic = net2Logic;
 
             // ask for the host name
-            ConnectNet2Form connectForm = new ConnectNet2Form();
+            HostSettingsForm connectForm = new HostSettingsForm();
             if (connectForm.ShowDialog() != DialogResult.OK) {
                 // aborted
                 return false;
@@ -426,15 +426,15 @@ namespace Net2Query.View {
 
             // connect
             using (new WaitCursor()) {
-                success = net2Logic.Connect(connectForm.Host, 8025);
+                success = net2Logic.Connect(connectForm.GetHostText(), 8025);
             }
             if (!success) {
-                ShowError(String.Format("Failed to connect to Net2 at {0}", connectForm.Host));
+                ShowError(String.Format("Failed to connect to Net2 at {0}", connectForm.GetHostText()));
                 return false;
             }
 
             UserPickerForm authForm = new UserPickerForm();
-            authForm.ShowStatus(connectForm.Host);
+            authForm.ShowStatus(connectForm.GetHostText());
             authForm.LoadUsers(net2Logic.GetOperatorDict());
             if (authForm.ShowDialog() != DialogResult.OK) {
                 // aborted
@@ -459,7 +459,7 @@ namespace Net2Query.View {
             m_Logic = dbLogic;
 
             // ask for the host name
-            DBConnectForm connectForm = new DBConnectForm();
+            CredentialsForm connectForm = new CredentialsForm();
             if (connectForm.ShowDialog() != DialogResult.OK) {
                 // aborted
                 return false;
@@ -469,7 +469,7 @@ namespace Net2Query.View {
 
             // connect
             using (new WaitCursor()) {
-                success = dbLogic.Connect(connectForm.UserName, connectForm.Password);
+                success = dbLogic.Connect(connectForm.GetUserName(), connectForm.GetPassword());
             }
             if (!success) {
                 ShowError(String.Format("Failed to connect to SQL DB: {0}", m_Logic.LastErrorMessage));
@@ -498,7 +498,7 @@ namespace Net2Query.View {
             Settings.Default.Save();
 
             // ask for password
-            CompactPasswordForm pwdForm = new CompactPasswordForm();
+            PasswordPromptForm pwdForm = new PasswordPromptForm();
             if (pwdForm.ShowDialog() != DialogResult.OK) {
                 // aborted
                 return false;
