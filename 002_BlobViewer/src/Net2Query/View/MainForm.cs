@@ -618,8 +618,11 @@ namespace Net2Query.View {
                     ShowResult(false);
                     MessageBox.Show("Successfully executed");
                 } else {
-                    // tell datagridview the results
+                    // tell datagridview the results; Mono's grid fails sizing cells while binding
+                    // adds columns, so the column mode is set again after binding
+                    dgvQueryResult.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
                     dgvQueryResult.DataSource = ds.Tables[0].DefaultView;
+                    cbxFill_CheckedChanged(cbxFill, EventArgs.Empty);
                     lblRowCountValue.Text = ds.Tables[0].Rows.Count.ToString();
 
                     // show export button again
