@@ -7,6 +7,7 @@ using System.IO;
 using Net2Query.Properties;
 using System.Reflection;
 using System.Threading;
+using Net2Query.View;
 using dr;
 
 namespace BlobViewer
@@ -34,8 +35,8 @@ namespace BlobViewer
         private int savedScrollRow;
         private ToolTip toolTip;
         private bool toolTipShown;
-        private ProgressForm progressForm;
-        private DataProvider dataProvider;
+        private AboutDialog progressForm;
+        private DataSourceBase dataProvider;
         private List<string> storedQueries;
         private Label notConnectedLabel;
         private bool includeHeaders;
@@ -50,7 +51,7 @@ namespace BlobViewer
         /// load and Shown reuses the existing provider instead of opening the connection dialog.
         /// </summary>
         private bool commandLineMode;
-        private ConnectionDialog.ConnectionKind connectionKind;
+        private DatabaseSelectDialog.DatabaseIndex connectionKind;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.SaveFileDialog saveSqlDialog;
@@ -109,7 +110,7 @@ namespace BlobViewer
             set { keepRunning = value; }
         }
 
-        public ConnectionDialog.ConnectionKind SelectedConnectionKind
+        public DatabaseSelectDialog.DatabaseIndex SelectedConnectionKind
         {
             get { return connectionKind; }
             private set { connectionKind = value; }
@@ -281,12 +282,12 @@ namespace BlobViewer
                     var query = query0.Trim();
                     if (query.Length > 0)
                     {
-                        if (!dataProvider.b(commands))
+                        if (!dataProvider.IsPlainTable(commands))
                         {
-                            result = dataProvider.A(query);
+                            result = dataProvider.Query(query);
                             if (result == null || result.Tables.Count <= 0)
                             {
-                                Log.ErrorFormat(Strings.bD(), query, dataProvider.B());
+                                Log.ErrorFormat(Strings.bD(), query, dataProvider.ActiveSource);
                                 return false;
                             }
                             if (!string.IsNullOrWhiteSpace(outFile))
@@ -409,14 +410,14 @@ namespace BlobViewer
                 Log.WarnFormat(Strings.bj(), host, string.IsNullOrWhiteSpace(password) ? password : Strings.bA());
                 return false;
             }
-            ServiceProvider db = new ServiceProvider();
+            OemDataSource db = new OemDataSource();
             dataProvider = db;
-            if (!db.A(host, 8025))
+            if (!db.Connect(host, 8025))
             {
                 Log.WarnFormat(Strings.bK(), host);
                 return false;
             }
-            var users = db.b();
+            var users = db.GetUsers();
             // -999 marks "user not found". An empty user name maps to id 0 instead of being looked
             // up.
             int id = -999;
@@ -441,7 +442,7 @@ namespace BlobViewer
                     return false;
                 }
             }
-            if (!db.A(id, password))
+            if (!db.Authenticate(id, password))
             {
                 Log.WarnFormat(Strings.bL(), string.IsNullOrEmpty(userName) ? Strings.bl() : userName);
                 return false;
@@ -459,16 +460,16 @@ namespace BlobViewer
                 Log.Warn(Strings.bM());
                 return false;
             }
-            DatabaseProvider db = new DatabaseProvider();
+            MfaWebClient db = new MfaWebClient();
             dataProvider = db;
-            if (!db.A(restHost, true, 8443))
+            if (!db.Connect(restHost, true, 8443))
             {
                 Log.WarnFormat(Strings.bm(), restHost);
                 return false;
             }
             // A non-null reply is a multi-factor challenge, as ConnectWebApi shows. No one can
             // answer it in an unattended run, so it counts as a failed login.
-            if (db.A(accessKey, secretKey) != null)
+            if (db.RequestMfaChallenge(accessKey, secretKey) != null)
             {
                 Log.Warn(Strings.bN());
                 return false;
@@ -493,7 +494,7 @@ namespace BlobViewer
                 Log.WarnFormat(Strings.bO(), sqlFile);
                 return false;
             }
-            if (!sql.StartsWith(Strings.bo()) && !dataProvider.B(sql))
+            if (!sql.StartsWith(Strings.bo()) && !dataProvider.IsBracketed(sql))
             {
                 Log.WarnFormat(Strings.bP(), sqlFile);
                 return false;
@@ -543,7 +544,7 @@ namespace BlobViewer
             }
             GetOrAddQueryTab();
 
-            var a = new ConnectionDialog();
+            var a = new DatabaseSelectDialog();
             if (a.ShowDialog() != DialogResult.OK)
             {
                 return;
@@ -551,28 +552,28 @@ namespace BlobViewer
             bool connected = false;
             try
             {
-                SelectedConnectionKind = a.A();
+                SelectedConnectionKind = a.SelectedDatabase;
 
                 switch (SelectedConnectionKind)
                 {
-                    case ConnectionDialog.ConnectionKind.SqlLogin:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot0:
                         {
                             connected = ConnectSqlLogin();
                             break;
                         }
 
-                    case ConnectionDialog.ConnectionKind.SqlConnectionString:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot1:
                         {
                             connected = ConnectSqlConnectionString();
                             break;
                         }
 
-                    case ConnectionDialog.ConnectionKind.CompactDatabase:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot2:
                         {
                             connected = ConnectCompactDatabase();
                             break;
                         }
-                    case ConnectionDialog.ConnectionKind.WebApi:
+                    case DatabaseSelectDialog.DatabaseIndex.Slot3:
                         {
                             connected = ConnectWebApi();
                             break;
@@ -601,7 +602,7 @@ namespace BlobViewer
                 else
                 {
                     ShowConnected(true);
-                    storedQueries = dataProvider.A();
+                    storedQueries = dataProvider.GetSystemObjects();
                     if (storedQueries.Count > 0)
                     {
                         CurrentQueryBox().Text = storedQueries[0];
@@ -618,7 +619,7 @@ namespace BlobViewer
         /// </summary>
         private bool ConnectService()
         {
-            ServiceProvider database = new ServiceProvider();
+            OemDataSource database = new OemDataSource();
             dataProvider = database;
             HostSettingsForm frm = new HostSettingsForm();
             if (frm.ShowDialog() != DialogResult.OK)
@@ -628,7 +629,7 @@ namespace BlobViewer
             bool isDBExists;
             using (new WaitCursor())
             {
-                isDBExists = database.A(frm.GetHostText(), 8025);
+                isDBExists = database.Connect(frm.GetHostText(), 8025);
             }
             if (!isDBExists)
             {
@@ -637,14 +638,14 @@ namespace BlobViewer
             }
             UserPickerForm loginFrm = new UserPickerForm();
             loginFrm.ShowStatus(frm.GetHostText());
-            loginFrm.LoadUsers(database.b());
+            loginFrm.LoadUsers(database.GetUsers());
             if (loginFrm.ShowDialog() != DialogResult.OK)
             {
                 return false;
             }
             using (new WaitCursor())
             {
-                isDBExists = database.A(loginFrm.GetSelectedUserId(), loginFrm.GetPassword());
+                isDBExists = database.Authenticate(loginFrm.GetSelectedUserId(), loginFrm.GetPassword());
             }
             if (!isDBExists)
             {
@@ -656,7 +657,7 @@ namespace BlobViewer
 
         private bool ConnectSqlLogin()
         {
-            CredentialProvider database = new CredentialProvider();
+            SqlDataSource database = new SqlDataSource();
             dataProvider = database;
             CredentialsForm frmEdge = new CredentialsForm();
             if (frmEdge.ShowDialog() != DialogResult.OK)
@@ -666,11 +667,11 @@ namespace BlobViewer
             bool isConnected;
             using (new WaitCursor())
             {
-                isConnected = database.A(frmEdge.GetUserName(), frmEdge.GetPassword());
+                isConnected = database.Connect(frmEdge.GetUserName(), frmEdge.GetPassword());
             }
             if (!isConnected)
             {
-                ShowError(string.Format(Strings.bq(), dataProvider.B()));
+                ShowError(string.Format(Strings.bq(), dataProvider.ActiveSource));
                 return false;
             }
             return true;
@@ -678,7 +679,7 @@ namespace BlobViewer
 
         private bool ConnectSqlConnectionString()
         {
-            CredentialProvider database = new CredentialProvider();
+            SqlDataSource database = new SqlDataSource();
             dataProvider = database;
             ConnectionStringForm frmEdge = new ConnectionStringForm();
             if (frmEdge.ShowDialog() != DialogResult.OK)
@@ -688,11 +689,11 @@ namespace BlobViewer
             bool isConnected;
             using (new WaitCursor())
             {
-                isConnected = database.a(frmEdge.GetConnectionString());
+                isConnected = database.ActiveSource(frmEdge.GetConnectionString());
             }
             if (!isConnected)
             {
-                ShowError(string.Format(Strings.bq(), dataProvider.B()));
+                ShowError(string.Format(Strings.bq(), dataProvider.ActiveSource));
                 return false;
             }
             return true;
@@ -704,7 +705,7 @@ namespace BlobViewer
         /// </summary>
         private bool ConnectCompactDatabase()
         {
-            FileProvider database = new FileProvider();
+            SqlCeDataSource database = new SqlCeDataSource();
             dataProvider = database;
 
             var dlgFile = new OpenFileDialog();
@@ -726,11 +727,11 @@ namespace BlobViewer
             bool isConnected;
             using (new WaitCursor())
             {
-                isConnected = database.A(dlgFile.FileName, frmPass.Password);
+                isConnected = database.Connect(dlgFile.FileName, frmPass.Password);
             }
             if (!isConnected)
             {
-                ShowError(string.Format(Strings.br(), dataProvider.B()));
+                ShowError(string.Format(Strings.br(), dataProvider.ActiveSource));
                 return false;
             }
             return true;
@@ -742,7 +743,7 @@ namespace BlobViewer
         /// </summary>
         private bool ConnectWebApi()
         {
-            DatabaseProvider webAPIDB = new DatabaseProvider();
+            MfaWebClient webAPIDB = new MfaWebClient();
             dataProvider = webAPIDB;
 
             var frmWebAPI = new ServerSettingsForm();
@@ -756,7 +757,7 @@ namespace BlobViewer
             {
                 try
                 {
-                    isConnected = webAPIDB.A(frmWebAPI.GetHostText(), frmWebAPI.GetAllowSelfSignedCert(), 8443);
+                    isConnected = webAPIDB.Connect(frmWebAPI.GetHostText(), frmWebAPI.GetAllowSelfSignedCert(), 8443);
                 }
                 catch (Exception ex)
                 {
@@ -781,7 +782,7 @@ namespace BlobViewer
             {
                 try
                 {
-                    var challenge = webAPIDB.A(mfaForm.GetUserName(), mfaForm.GetPassword());
+                    var challenge = webAPIDB.RequestMfaChallenge(mfaForm.GetUserName(), mfaForm.GetPassword());
 
                     // A null challenge means no second factor is needed and the login goes
                     // straight to the final call.
@@ -790,7 +791,7 @@ namespace BlobViewer
 
                         if (challenge.UserChallengeToken == null)
                         {
-                            throw new Exception(((DataProvider)webAPIDB).B());
+                            throw new Exception(((DataSourceBase)webAPIDB).ActiveSource);
                         }
 
                         string mfaKey;
@@ -815,21 +816,21 @@ namespace BlobViewer
                         }
                         // The chosen factor is sent before the code dialog opens, so the code can
                         // be delivered while the dialog waits.
-                        webAPIDB.a(challenge.UserChallengeToken, mfaKey);
+                        webAPIDB.SubmitChallengeType(challenge.UserChallengeToken, mfaKey);
 
                         PinDialog mfaFormCode = new PinDialog();
-                        mfaFormCode.Password(mfaKey);
+                        mfaFormCode.Password = mfaKey;
 
                         if (mfaFormCode.ShowDialog() != DialogResult.OK)
                         {
                             return false;
                         }
 
-                        webAPIDB.B(challenge.UserChallengeToken, mfaFormCode.Password());
+                        webAPIDB.SubmitChallengeCode(challenge.UserChallengeToken, mfaFormCode.Password);
                     }
                     // Runs for both paths, with or without a challenge. Any exception in this
                     // block is reported as a login failure for the user name.
-                    webAPIDB.B();
+                    webAPIDB.ActiveSource();
                     return true;
                 }
                 catch (Exception ex)
@@ -851,7 +852,7 @@ namespace BlobViewer
             if (dataProvider != null)
             {
                 //Attempt to close the database connection.
-                dataProvider.a();
+                dataProvider.Disconnect();
                 dataProvider = null;
             }
 
@@ -871,7 +872,7 @@ namespace BlobViewer
 
         private string GetQueryText()
         {
-            return dataProvider.C(CurrentQueryBox().Text);
+            return dataProvider.CleanFilter(CurrentQueryBox().Text);
         }
 
         /// <summary>
@@ -914,7 +915,7 @@ namespace BlobViewer
 
                 // Text the provider flags as producing several result sets runs only after the
                 // user confirms. Its results are not shown in the grid.
-                if (dataProvider.b(queries))
+                if (dataProvider.IsPlainTable(queries))
                 {
                     if (MessageBox.Show(Strings.bt(), Strings.bU(), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) !=
                         DialogResult.Yes)
@@ -934,7 +935,7 @@ namespace BlobViewer
                     if (q.Length > 0)
                     {
                         Log.Debug(string.Format(Strings.bu(), q));
-                        result = dataProvider.A(q);
+                        result = dataProvider.Query(q);
                     }
                 }
 
@@ -1169,9 +1170,9 @@ namespace BlobViewer
                 //Trigger splash form here
                 splashWorker.RunWorkerAsync();
 
-                progressForm = new ProgressForm(Strings.bw());
-                progressForm.A(false);
-                progressForm.A(versionText);
+                progressForm = new AboutDialog(Strings.bw());
+                progressForm.SetCloseVisible = false;
+                progressForm.SetMiddleText = versionText;
                 progressForm.ShowDialog();
             }
         }
@@ -1181,7 +1182,7 @@ namespace BlobViewer
         /// </summary>
         private void aboutMenuItem_Click(object sender, EventArgs e)
         {
-            progressForm.A(true);
+            progressForm.SetCloseVisible = true;
             progressForm.ShowDialog();
         }
 
@@ -1194,10 +1195,10 @@ namespace BlobViewer
             //Connect when we can
             if (commandLineMode)
             {
-                SelectedConnectionKind = ConnectionDialog.ConnectionKind.Service;
+                SelectedConnectionKind = DatabaseSelectDialog.DatabaseIndex.Slot4;
                 GetOrAddQueryTab();
                 ShowConnected(true);
-                storedQueries = dataProvider.A();
+                storedQueries = dataProvider.GetSystemObjects();
                 if (storedQueries.Count > 0)
                 {
                     CurrentQueryBox().Text = storedQueries[0];
@@ -1543,11 +1544,11 @@ namespace BlobViewer
 
         private void historyButton_Click(object sender, System.EventArgs e)
         {
-            HistoryPickerDialog fh = new HistoryPickerDialog();
-            fh.A(storedQueries);
+            ListPickerDialog fh = new ListPickerDialog();
+            fh.SetChoices = storedQueries;
             if (fh.ShowDialog() == DialogResult.OK)
             {
-                CurrentQueryBox().Text = fh.A();
+                CurrentQueryBox().Text = fh.SelectedChoice;
                 if (CurrentQueryBox().Text.Length > 0)
                 {
                     ExecuteQuery();
@@ -1562,7 +1563,7 @@ namespace BlobViewer
         private string GetTableDefinition(string tbl)
         {
             var DDLSql = string.Format(Strings.Cg(), tbl);
-            DataSet els = dataProvider.A(DDLSql);
+            DataSet els = dataProvider.Query(DDLSql);
             string ddl = null;
             if (els != null && els.Tables.Count > 0 && els.Tables[0].Rows.Count > 0 && els.Tables[0].Rows[0][0] != DBNull.Value)
             {
@@ -1629,19 +1630,19 @@ namespace BlobViewer
         private void dataSetStyleMenuItem_Click(object sender, System.EventArgs e)
         {
             var tb = CurrentQueryBox();
-            tb.Text = TextTransform.A(tb.Text);
+            tb.Text = StringCleaner.TrimLines(tb.Text);
         }
 
         private void javaScriptEscapedMenuItem_Click(object sender, System.EventArgs e)
         {
             var tb = CurrentQueryBox();
-            tb.Text = TextTransform.a(tb.Text);
+            tb.Text = StringCleaner.StripSeparators(tb.Text);
         }
 
         private void sqlStyleMenuItem_Click(object sender, System.EventArgs e)
         {
             var tb = CurrentQueryBox();
-            tb.Text = TextTransform.A(tb.Text, false, false);
+            tb.Text = StringCleaner.ApplyTemplates(tb.Text, false, false);
         }
 
         private void renameTabMenuItem_Click(object sender, System.EventArgs e)
@@ -1649,11 +1650,11 @@ namespace BlobViewer
             TabPage tab = this.queryTabs.SelectedTab;
             if (tab != null)
             {
-                var frm = new TabNameDialog(Strings.CH());
-                frm.A(tab.Text);
+                var frm = new TextInputDialog(Strings.CH());
+                frm.InputText = tab.Text;
                 if (frm.ShowDialog()== DialogResult.OK)
                 {
-                    tab.Text = frm.A();
+                    tab.Text = frm.InputText;
                 }
             }
         }

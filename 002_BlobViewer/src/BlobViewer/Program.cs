@@ -24,9 +24,9 @@ namespace BlobViewer
 			{
 				mainForm.ApplyCommandLine(args);
 			}
-			// When A() returns false the message loop never starts and the process exits with code
+			// When KeepRunning is false the message loop never starts and the process exits with code
 			// 0.
-			if (mainForm.A())
+			if (mainForm.KeepRunning)
 			{
 				Application.Run(mainForm);
 			}
@@ -42,7 +42,7 @@ namespace BlobViewer
 			{
 				// Reads mainForm, so this handler relies on Main having assigned it before any
 				// load fails.
-				if (mainForm.a() == ConnectionDialog.ConnectionKind.cE)
+				if (mainForm.SelectedConnectionKind == DatabaseSelectDialog.DatabaseIndex.Slot2)
 				{
 					return Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Strings.a(), Strings.B()));
 				}
