@@ -74,8 +74,8 @@ namespace BlobViewer
 
         public bool IsPlainTable(string query)
         {
-            // Case is ignored, but "exec" needs a following space to count.
-            return !IsBracketed(query) && !query.ToLower().StartsWith("exec ");
+            // Case is ignored: any text that does not start with "select" counts.
+            return !IsBracketed(query) && !query.ToLower().StartsWith("select");
         }
 
         /// <summary>
