@@ -979,7 +979,12 @@ namespace BlobViewer
                 }
                 else
                 {
+                    // Mono's grid throws when it binds with a column auto-size mode set: bind
+                    // without one, then restore it.
+                    var sizeMode = resultsGrid.AutoSizeColumnsMode;
+                    resultsGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
                     resultsGrid.DataSource = result.Tables[0].DefaultView;
+                    resultsGrid.AutoSizeColumnsMode = sizeMode;
                     resultCountLabel.Text = result.Tables[0].Rows.Count.ToString();
                     ShowResults(true);
                 }
