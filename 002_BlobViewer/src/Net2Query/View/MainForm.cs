@@ -896,7 +896,7 @@ namespace Net2Query.View {
 
         private void dgvQueryResult_CellClick(object sender, DataGridViewCellEventArgs e) {
             if ((e.ColumnIndex >= 0) && (e.RowIndex >= 0)) {
-                if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().ToUpper().Equals("TABLE_NAME")) {
+                if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].HeaderText.ToUpper().Equals("TABLE_NAME")) {
                     // generate a query for the table that the user has selected
                     DataGridViewRow ddr = dgvQueryResult.Rows[e.RowIndex];
                     string tableName = ddr.Cells[e.ColumnIndex].FormattedValue.ToString();
@@ -914,7 +914,7 @@ namespace Net2Query.View {
                     // in the table list.
                     m_SavedScrollPosition = dgvQueryResult.FirstDisplayedScrollingRowIndex;
                     DoQuery();
-                } else if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().ToUpper().Equals("TABLE_TYPE")) {
+                } else if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].HeaderText.ToUpper().Equals("TABLE_TYPE")) {
                     // generate a column type query for the table that the user has selected
                     DataGridViewRow ddr = dgvQueryResult.Rows[e.RowIndex];
                     // Assumes the TABLE_TYPE column comes right after TABLE_NAME.
@@ -928,7 +928,7 @@ namespace Net2Query.View {
                     GetCurQueryBox().Text = String.Format("[TableInfo({0})({1})]", tableSchema, tableName);
                     m_SavedScrollPosition = dgvQueryResult.FirstDisplayedScrollingRowIndex;
                     DoQuery();
-                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().Equals("~StoredProcedureName~")) {
+                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals("~StoredProcedureName~")) {
                     // get the name of the stored procedure
                     string name = dgvQueryResult.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString();
                     // try to get the text of the stored procedure
@@ -940,7 +940,7 @@ namespace Net2Query.View {
                     // AddNewTab reuses a tab with the same name, so opening a procedure again
                     // replaces that tab's text.
                     AddNewTab(name).Text = sps;
-                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().Equals("~FunctionName~")) {
+                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals("~FunctionName~")) {
                     // get the name of the function
                     string name = dgvQueryResult.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString();
                     // try to get the text of the function
@@ -985,12 +985,12 @@ namespace Net2Query.View {
                     if (!m_TableTipped) {
                         ShowGridToolTip("Click to generate column type query for this table");
                     }
-                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().Equals("~StoredProcedureName~")) {
+                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals("~StoredProcedureName~")) {
                     dgvQueryResult.Cursor = Cursors.Hand;
                     if (!m_TableTipped) {
                         ShowGridToolTip("Click to open a new query tab for this stored procedure");
                     }
-                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().Equals("~FunctionName~")) {
+                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals("~FunctionName~")) {
                     dgvQueryResult.Cursor = Cursors.Hand;
                     if (!m_TableTipped) {
                         ShowGridToolTip("Click to open a new query tab for this function");
