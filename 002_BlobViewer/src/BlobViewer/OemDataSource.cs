@@ -145,10 +145,8 @@ namespace BlobViewer
                     return dataSourceNet2CL.GetUserRecords();
             }
 
-            // Only access-level detail, cards and user access levels accept a typed id:
-            // [ViewCards(42)] calls GetCards(42). Other forms, such as [ViewTimezones(3)], fall
-            // through to QueryDatabase. More than ten digits makes int.Parse throw
-            // OverflowException.
+            // A typed id replaces the prompt: [ViewCards(42)] calls GetCards(42). More than ten
+            // digits makes int.Parse throw OverflowException.
             if (Regex.IsMatch(query, AccessLevelDetailPattern))
             {
                 Match m = Regex.Match(query, AccessLevelDetailPattern);
@@ -165,6 +163,18 @@ namespace BlobViewer
             {
                 Match m = Regex.Match(query, UserAccessLevelsPattern);
                 return GetUserAccessLevels(int.Parse(m.Groups[1].Value));
+            }
+
+            if (Regex.IsMatch(query, UserIndividualAccessPattern))
+            {
+                Match m = Regex.Match(query, UserIndividualAccessPattern);
+                return GetUserIndividualAccess(int.Parse(m.Groups[1].Value));
+            }
+
+            if (Regex.IsMatch(query, TimezoneSetPattern))
+            {
+                Match m = Regex.Match(query, TimezoneSetPattern);
+                return GetTimezoneSet(int.Parse(m.Groups[1].Value));
             }
 
             // Translate expands [AllTables]-style tokens. Bracketed text unknown to both is sent
