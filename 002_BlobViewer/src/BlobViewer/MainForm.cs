@@ -1378,7 +1378,7 @@ namespace BlobViewer
         {
             if (e.ColumnIndex >= 0 && e.RowIndex >= 0)
             {
-                if (IsObjectListQuery && resultsGrid.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().ToUpper().Equals(Strings.by()))
+                if (IsObjectListQuery && resultsGrid.Columns[e.ColumnIndex].HeaderText.ToUpper().Equals(Strings.by()))
                 {
                     DataGridViewRow row = resultsGrid.Rows[e.RowIndex];
                     var key = row.Cells[e.ColumnIndex].FormattedValue.ToString();
@@ -1404,7 +1404,7 @@ namespace BlobViewer
                     this.ExecuteQuery();
                     return;
                 }
-                else if (IsObjectListQuery && resultsGrid.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().ToUpper().Equals(Strings.Ca()))
+                else if (IsObjectListQuery && resultsGrid.Columns[e.ColumnIndex].HeaderText.ToUpper().Equals(Strings.Ca()))
                 {
                     DataGridViewRow row = resultsGrid.Rows[e.RowIndex];
                     // The foreign key value is read from the column just left of the clicked one.
@@ -1422,7 +1422,7 @@ namespace BlobViewer
                     return;
                 }
 
-                else if (resultsGrid.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().Equals(Strings.CC()))
+                else if (resultsGrid.Columns[e.ColumnIndex].HeaderText.Equals(Strings.CC()))
                 {
                     var tbl = resultsGrid.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString();
                     var sql = GetTableDefinition(tbl);
@@ -1438,7 +1438,7 @@ namespace BlobViewer
                     }
                     return;
                 }
-                else if (resultsGrid.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().Equals(Strings.CD()))
+                else if (resultsGrid.Columns[e.ColumnIndex].HeaderText.Equals(Strings.CD()))
                 {
                     var keyTbl = resultsGrid.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString();
                     var sql = GetTableDefinition(keyTbl);
@@ -1501,7 +1501,7 @@ namespace BlobViewer
                         ShowToolTip(Strings.Ce());
                     }
                 }
-                else if (resultsGrid.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().Equals(Strings.CC()))
+                else if (resultsGrid.Columns[e.ColumnIndex].HeaderText.Equals(Strings.CC()))
                 {
                     resultsGrid.Cursor = Cursors.Hand;
                     if (!toolTipShown)
@@ -1509,7 +1509,7 @@ namespace BlobViewer
                         ShowToolTip(Strings.CF());
                     }
                 }
-                else if (resultsGrid.Columns[e.ColumnIndex].HeaderCell.FormattedValue.ToString().Equals(Strings.CD()))
+                else if (resultsGrid.Columns[e.ColumnIndex].HeaderText.Equals(Strings.CD()))
                 {
                     resultsGrid.Cursor = Cursors.Hand;
                     if (!toolTipShown)
