@@ -114,13 +114,16 @@ namespace Tests
             var form = FormatterServices.GetUninitializedObject(typeof(MainForm));
             var sql = Path.GetTempFileName();
             var csv = Path.GetTempFileName();
-            Oem();
-            File.WriteAllText(sql, "[ViewDepartments]");
+            var oem = Oem();
+            // A non-select part (after the separator's placeholder) is skipped, not run.
+            File.WriteAllText(sql, "[ViewDepartments]Strings.bcupdate Departments set Name = 'X' -- ]");
             Assert.False((bool)Call(form, "ConnectToService", "Nobody", "x", "localhost"));
             Assert.True((bool)Call(form, "ConnectToService", "Reception", "reception", "localhost"));
             Assert.True((bool)Call(form, "ValidateSqlFile", sql));
             Assert.True((bool)Call(form, "ExecuteSqlFile", sql, csv, ";"));
             Assert.Equal(new[] { "1;Sales", "2;Workshop", "3;Office" }, File.ReadAllLines(csv));
+            Assert.True(oem.Authenticate(1, "engineer"));
+            Assert.Equal("Sales", oem.Query("[ViewDepartments]").Tables[0].Rows[0][1]);
         }
     }
 }

@@ -282,7 +282,7 @@ namespace BlobViewer
                     var query = query0.Trim();
                     if (query.Length > 0)
                     {
-                        if (!dataProvider.IsPlainTable(commands))
+                        if (!dataProvider.IsPlainTable(query))
                         {
                             result = dataProvider.Query(query);
                             if (result == null || result.Tables.Count <= 0)
