@@ -1,6 +1,7 @@
 // Stand-in for the program's hidden-string class. The real class hides every literal of the
 // BlobViewer files; this one holds none of them: each method returns its own class and method
-// name as a placeholder, so the code compiles and runs without the hidden text.
+// name as a placeholder, so the code compiles and runs without the hidden text. The three that
+// a file dialog takes as its Filter are shaped as one ("name|*"), since a dialog refuses any other.
 namespace dr
 {
     internal static class Strings
@@ -62,8 +63,8 @@ namespace dr
         public static string CF() => "Strings.CF";
         public static string CG() => "Strings.CG";
         public static string CH() => "Strings.CH";
-        public static string CI() => "Strings.CI";
-        public static string CJ() => "Strings.CJ";
+        public static string CI() => "Strings.CI|*";
+        public static string CJ() => "Strings.CJ|*";
         public static string CK() => "Strings.CK";
         public static string CL() => "Strings.CL";
         public static string CM() => "Strings.CM";
@@ -159,7 +160,7 @@ namespace dr
         public static string bO() => "Strings.bO";
         public static string bP() => "Strings.bP";
         public static string bQ() => "Strings.bQ";
-        public static string bR() => "Strings.bR";
+        public static string bR() => "Strings.bR|*";
         public static string bS() => "Strings.bS";
         public static string bT() => "Strings.bT";
         public static string bU() => "Strings.bU";
