@@ -172,7 +172,7 @@ namespace Net2Query.View {
                         // A result is exported only when IsNonSelectQuery says the query is not a
                         // non-select one. Other parts are logged and skipped, and the run still
                         // counts as a success.
-                        if (!m_Logic.IsNonSelectQuery(queryStr)) {
+                        if (!m_Logic.IsNonSelectQuery(partT)) {
                             ds = m_Logic.DoQuery(partT);
                             if (ds == null || ds.Tables.Count <= 0) {
                                 m_Logger.ErrorFormat("Select query: '{0}' failed, reason: '{1}'.", partT, m_Logic.LastErrorMessage);
