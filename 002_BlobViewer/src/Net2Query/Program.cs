@@ -5,9 +5,6 @@ using System.Windows.Forms;
 using Net2Query.View;
 using BlobViewer;
 
-// The csproj's InternalsVisibleTo item is not emitted while GenerateAssemblyInfo is off.
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
-
 namespace Net2Query
 {
     internal sealed class Program
