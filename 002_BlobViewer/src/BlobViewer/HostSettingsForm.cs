@@ -1,113 +1,28 @@
-using System;
-using System.Drawing;
-using System.Windows.Forms;
-
 using Net2Query.Properties;
 
 namespace BlobViewer
 {
     /// <summary>
-    /// Modal dialog for the host of the local service, prefilled from and, on an accepted close,
-    /// saved to Settings.Net2Host.
+    /// Asks the host of the local service; prefilled from and, on an accepted close, saved to
+    /// Settings.Net2Host.
     /// </summary>
-    public class HostSettingsForm : Form
+    public class HostSettingsForm : SettingsDialog
     {
-        private bool accepted = false;
-        private Label hostLabel;
-        private TextBox hostTextBox;
-        private Button okButton;
-        private Button cancelButton;
+        private readonly System.Windows.Forms.TextBox hostTextBox;
+
+        public HostSettingsForm() : base("Connect")
+        {
+            hostTextBox = AddTextRow("Host:", Settings.Default.Net2Host);
+        }
 
         public string GetHostText()
         {
             return hostTextBox.Text;
         }
 
-        public HostSettingsForm()
+        protected override void SaveSettings()
         {
-            InitializeComponent();
-            hostTextBox.Text = Settings.Default.Net2Host;
-        }
-
-        private void OkButton_Click(object sender, EventArgs e)
-        {
-            accepted = true;
-            Close();
-        }
-
-        private void CancelButton_Click(object sender, EventArgs e)
-        {
-            Close();
-        }
-
-        private void HostSettingsForm_FormClosing(object sender, FormClosingEventArgs e)
-        {
-            if (accepted)
-            {
-                Settings.Default.Net2Host = hostTextBox.Text;
-                Settings.Default.Save();
-                DialogResult = DialogResult.OK;
-            }
-            else
-                DialogResult = DialogResult.Cancel;
-        }
-
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            switch (msg.WParam.ToInt32())
-            {
-                case 13:
-                    accepted = true;
-                    Close();
-                    break;
-                case 27:
-                    Close();
-                    break;
-            }
-            return base.ProcessCmdKey(ref msg, keyData);
-        }
-
-        private void InitializeComponent()
-        {
-            hostLabel = new Label();
-            hostTextBox = new TextBox();
-            okButton = new Button();
-            cancelButton = new Button();
-            SuspendLayout();
-            hostLabel.AutoSize = true;
-            hostLabel.Location = new Point(13, 17);
-            hostLabel.Text = "Host:";
-            hostTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            hostTextBox.Location = new Point(95, 14);
-            hostTextBox.Size = new Size(296, 27);
-            hostTextBox.TabIndex = 0;
-            okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            okButton.Location = new Point(184, 57);
-            okButton.Size = new Size(100, 36);
-            okButton.TabIndex = 1;
-            okButton.Text = "OK";
-            okButton.Click += new EventHandler(OkButton_Click);
-            cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            cancelButton.Location = new Point(291, 57);
-            cancelButton.Size = new Size(100, 36);
-            cancelButton.TabIndex = 2;
-            cancelButton.Text = "Cancel";
-            cancelButton.Click += new EventHandler(CancelButton_Click);
-            ClientSize = new Size(404, 106);
-            Controls.Add(cancelButton);
-            Controls.Add(okButton);
-            Controls.Add(hostTextBox);
-            Controls.Add(hostLabel);
-            Font = new Font("Microsoft Sans Serif", 11.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Text = "Connect";
-            FormClosing += new FormClosingEventHandler(HostSettingsForm_FormClosing);
-            ResumeLayout(false);
-            PerformLayout();
+            Settings.Default.Net2Host = hostTextBox.Text;
         }
     }
 }
