@@ -538,7 +538,8 @@ namespace BlobViewer
             queryHistory.Clear();
             historyIndex = -1;
             tabCounter = 1;
-            foreach (TabPage tp in queryTabs.TabPages)
+            // A copy is walked: Mono's tab collection shifts under each removal.
+            foreach (TabPage tp in new System.Collections.ArrayList(queryTabs.TabPages))
             {
                 queryTabs.TabPages.Remove(tp);
             }
@@ -1607,7 +1608,8 @@ namespace BlobViewer
         private void closeOtherTabsMenuItem_Click(object sender, System.EventArgs e)
         {
             TabPage selected = this.queryTabs.SelectedTab;
-            foreach (TabPage tp in this.queryTabs.TabPages)
+            // A copy is walked: Mono's tab collection shifts under each removal.
+            foreach (TabPage tp in new System.Collections.ArrayList(this.queryTabs.TabPages))
             {
                 if (!(tp.Equals(selected)))
                 {
