@@ -1,11 +1,13 @@
 extern alias V2;
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
+using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using V2::BlobViewer;
 using Xunit;
+using Strings = V2::dr.Strings;
 
 namespace Tests
 {
@@ -36,11 +38,166 @@ namespace Tests
             return typeof(MainForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
         }
 
-        [Fact]
-        public void StartStopsAtHiddenFileDialogFilter()
+        static T Get<T>(MainForm form, string name)
         {
-            // The designer sets the dialogs' Filter to hidden texts; their placeholders are no filter.
-            Assert.Throws<ArgumentException>(() => new MainForm());
+            return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        static TextBox Box(MainForm form)
+        {
+            return (TextBox)Call(form, "CurrentQueryBox");
+        }
+
+        // A main window joined to a compact file whose table T has the rows 1 and 2, with one tab.
+        static MainForm Connected()
+        {
+            var form = new MainForm();
+            var db = new SqlCeDataSource();
+            Assert.True(db.Connect(Db("create table T(a); insert into T values(1),(2);"), "pw"));
+            typeof(MainForm).GetField("dataProvider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, db);
+            Call(form, "newTabMenuItem_Click", null, EventArgs.Empty);
+            return form;
+        }
+
+        static void Run(MainForm form, string text)
+        {
+            Box(form).Text = text;
+            Call(form, "executeButton_Click", null, EventArgs.Empty);
+        }
+
+        // Runs a click; while it waits on a modal window, that window is handed to act (default:
+        // closed) until it goes. Returns the first one seen.
+        static Form Modal(Action click, Action<Form> act = null)
+        {
+            Form seen = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                if (open != null)
+                {
+                    seen = seen ?? open;
+                    (act ?? (f => f.Close()))(open);
+                }
+            };
+            timer.Start();
+            click();
+            timer.Stop();
+            return seen;
+        }
+
+        // A path in a new, empty folder: Mono's file dialog stalls listing a crowded one.
+        static string NewFile(string name)
+        {
+            return Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, name);
+        }
+
+        static void Accept(Form dialog)
+        {
+            dialog.AcceptButton.PerformClick();
+        }
+
+        [Fact]
+        public void StartBuildsMainWindowWithPlaceholders()
+        {
+            var form = new MainForm();
+            Assert.Equal(Strings.aY(), Get<ToolStripMenuItem>(form, "connectMenuItem").Text);
+        }
+
+        [Fact]
+        public void RunFillsGridWithRowCountAndRefusesEmptyQuery()
+        {
+            var form = Connected();
+            Run(form, "select * from T");
+            Assert.Equal("2", Get<Label>(form, "resultCountLabel").Text);
+            Assert.Equal(Strings.bT(), Modal(() => Run(form, "")).Text);
+        }
+
+        [Fact]
+        public void HistoryGoesBackAndSteps()
+        {
+            var form = Connected();
+            foreach (var q in new[] { "select 1", "select 2", "select * from T" })
+            {
+                Run(form, q);
+            }
+            Call(form, "backButton_Click", null, EventArgs.Empty);
+            Assert.Equal("select 2", Box(form).Text);
+            Call(form, "previousButton_Click", null, EventArgs.Empty);
+            Assert.Equal("select * from T", Box(form).Text);
+            Call(form, "nextButton_Click", null, EventArgs.Empty);
+            Assert.Equal("select 1", Box(form).Text);
+        }
+
+        [Fact]
+        public void TabsAddRenameCloseAndCloseOthers()
+        {
+            var form = new MainForm();
+            var tabs = Get<TabControl>(form, "queryTabs");
+            for (int i = 0; i < 4; i++)
+            {
+                Call(form, "newTabMenuItem_Click", null, EventArgs.Empty);
+            }
+            Call(form, "closeTabMenuItem_Click", null, EventArgs.Empty);
+            Assert.Equal(3, tabs.TabCount);
+            Modal(() => Call(form, "renameTabMenuItem_Click", null, EventArgs.Empty), f =>
+            {
+                ((TextInputDialog)f).InputText = "Doors";
+                f.Controls.OfType<Button>().First(b => b.Text == Strings.f()).PerformClick();
+            });
+            Call(form, "closeOtherTabsMenuItem_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "Doors" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text));
+        }
+
+        [Fact]
+        public void Base64CellClickOpensBinaryViewer()
+        {
+            var form = Connected();
+            Run(form, "select 'Ann' as Name, 'iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAIAAACQkWg2AAAAIklEQVR42mP4gAROaGjAES5xhkGogRhFyOKDUcNoPAwKDQAf8vQQkL1FSgAAAABJRU5ErkJggg==' as Pic");
+            Assert.Null(Modal(() => Call(form, "resultsGrid_CellContentClick", null, new DataGridViewCellEventArgs(0, 0))));
+            Assert.IsType<BlobViewerForm>(Modal(() => Call(form, "resultsGrid_CellContentClick", null, new DataGridViewCellEventArgs(1, 0))));
+        }
+
+        [Fact]
+        public void F11AndFitColumnsToggle()
+        {
+            var form = new MainForm();
+            var f11 = new object[] { Message.Create(IntPtr.Zero, 0x100, (IntPtr)Keys.F11, IntPtr.Zero), Keys.F11 };
+            Call(form, "ProcessCmdKey", f11);
+            Assert.Equal(FormWindowState.Maximized, form.WindowState);
+            Call(form, "ProcessCmdKey", f11);
+            Assert.Equal(FormWindowState.Normal, form.WindowState);
+            var box = Get<CheckBox>(form, "fillColumnsCheckBox");
+            box.Checked = true;
+            Call(form, "fillColumnsCheckBox_Click", box, EventArgs.Empty);
+            Assert.Equal(DataGridViewAutoSizeColumnsMode.Fill, Get<DataGridView>(form, "resultsGrid").AutoSizeColumnsMode);
+        }
+
+        [Fact]
+        public void ExportWritesHeaderLineAndCommaRows()
+        {
+            // The file types are a hidden filter: its placeholder is one type, the comma.
+            var form = Connected();
+            var csv = NewFile("out.csv");
+            Run(form, "select a, a * 10 as b from T");
+            Get<CheckBox>(form, "includeHeadersCheckBox").Checked = true;
+            Get<SaveFileDialog>(form, "saveResultsDialog").FileName = csv;
+            Modal(() => Call(form, "saveResultsButton_Click", null, EventArgs.Empty), Accept);
+            Assert.Equal(new[] { "a,b", "1,10", "2,20" }, File.ReadAllLines(csv));
+        }
+
+        [Fact]
+        public void SaveAndLoadQueryFile()
+        {
+            var form = Connected();
+            var sql = NewFile("q.sql");
+            Box(form).Text = "select 1";
+            Get<SaveFileDialog>(form, "saveSqlDialog").FileName = sql;
+            Modal(() => Call(form, "saveButton_Click", null, EventArgs.Empty), Accept);
+            Box(form).Text = "";
+            Get<OpenFileDialog>(form, "openSqlDialog").FileName = sql;
+            Modal(() => Call(form, "loadButton_Click", null, EventArgs.Empty), Accept);
+            Assert.Equal("select 1" + Environment.NewLine, Box(form).Text);
         }
 
         [Fact]
@@ -110,8 +267,7 @@ namespace Tests
         [Fact]
         public void CommandLineFileRunsOnOemAndExports()
         {
-            // The constructor stops at the hidden filters, so the unattended steps run on a bare form.
-            var form = FormatterServices.GetUninitializedObject(typeof(MainForm));
+            var form = new MainForm();
             var sql = Path.GetTempFileName();
             var csv = Path.GetTempFileName();
             var oem = Oem();
