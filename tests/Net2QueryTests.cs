@@ -12,6 +12,10 @@ using Net2Query.Controller;
 using Net2Query.View;
 using Xunit;
 
+// Windows Forms under Mono is not safe across threads, and the tests share settings and the
+// OEM_STUB_DB variable: the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     // Program one, Net2Query: one test per job through MainForm (its click handlers) or the logic
@@ -235,7 +239,9 @@ namespace Tests
             var f = new MainForm();
             Call(f, "AddNewTab", (string)null);
             Click(f, "addQueryTabToolStripMenuItem_Click");
+            Click(f, "addQueryTabToolStripMenuItem_Click");
             var tabs = Get<TabControl>(f, "tabControlQueries");
+            tabs.SelectedIndex = 1;
             Assert.Equal("query 2", tabs.SelectedTab.Text);
             Click(f, "closeAllOtherTabsToolStripMenuItem_Click");
             Assert.Equal("query 2", tabs.TabPages.Cast<TabPage>().Single().Text);

@@ -355,7 +355,8 @@ namespace Net2Query.View {
             m_NaviQueryIdx = -1;
             m_NextTabNr = 1;
             // remove all query tabs
-            foreach (TabPage tp in tabControlQueries.TabPages) {
+            // A copy is walked: Mono's tab collection shifts under each removal.
+            foreach (TabPage tp in new System.Collections.ArrayList(tabControlQueries.TabPages)) {
                 tabControlQueries.TabPages.Remove(tp);
             }
             AddNewTab(null);
@@ -1065,7 +1066,8 @@ namespace Net2Query.View {
 
         private void closeAllOtherTabsToolStripMenuItem_Click(object sender, EventArgs e) {
             TabPage selectedTab = tabControlQueries.SelectedTab;
-            foreach (TabPage tabPage in tabControlQueries.TabPages) {
+            // A copy is walked: Mono's tab collection shifts under each removal.
+            foreach (TabPage tabPage in new System.Collections.ArrayList(tabControlQueries.TabPages)) {
                 if (!tabPage.Equals(selectedTab)) {
                     tabControlQueries.TabPages.Remove(tabPage);
                 }
