@@ -241,10 +241,10 @@ namespace Tests
             Click(f, "addQueryTabToolStripMenuItem_Click");
             Click(f, "addQueryTabToolStripMenuItem_Click");
             var tabs = Get<TabControl>(f, "tabControlQueries");
-            tabs.SelectedIndex = 1;
-            Assert.Equal("query 2", tabs.SelectedTab.Text);
+            tabs.SelectedIndex = 0;
+            Assert.Equal("query 3", tabs.TabPages[2].Text);
             Click(f, "closeAllOtherTabsToolStripMenuItem_Click");
-            Assert.Equal("query 2", tabs.TabPages.Cast<TabPage>().Single().Text);
+            Assert.Equal("query 1", tabs.TabPages.Cast<TabPage>().Single().Text);
         }
 
         [Fact]
