@@ -223,12 +223,9 @@ namespace Tests
         public void TableTypeCellRunsTableInfo()
         {
             var f = Connected(CompactDb());
-            string schema = MakeDb("schema.db", "CREATE TABLE Tables (TABLE_SCHEMA TEXT, TABLE_NAME TEXT, TABLE_TYPE TEXT); INSERT INTO Tables VALUES ('', 'Doors', 'TABLE');"
-                + "CREATE TABLE COLUMNS (TABLE_SCHEMA TEXT, TABLE_NAME TEXT, COLUMN_NAME TEXT, ORDINAL_POSITION INTEGER); INSERT INTO COLUMNS VALUES ('', 'Doors', 'DoorID', 1), ('', 'Doors', 'Name', 2);");
-            Get<BaseLogic>(f, "m_Logic").DoQuery("ATTACH '" + schema + "' AS INFORMATION_SCHEMA");
             Query(f, "[AllTables]");
             Call(f, "dgvQueryResult_CellMouseEnter", null, new DataGridViewCellEventArgs(0, 0));
-            Call(f, "dgvQueryResult_CellClick", null, new DataGridViewCellEventArgs(2, 0));
+            Call(f, "dgvQueryResult_CellClick", null, new DataGridViewCellEventArgs(3, 0));
             Assert.Equal("[TableInfo(...)(Doors)]", Box(f).Text);
             Assert.Equal("2", Get<Label>(f, "lblRowCountValue").Text);
         }
