@@ -27,18 +27,8 @@ namespace Tests
             var dgv = (DataGridView)main.GetType().GetField(grid, flags).GetValue(main);
             dgv.DataSource = table;
             string text = null;
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                Form viewer = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "BlobViewerForm");
-                if (viewer == null)
-                    return;
-                timer.Stop();
-                text = viewer.Controls.OfType<Label>().Single().Text;
-                viewer.Close();
-            };
-            timer.Start();
-            main.GetType().GetMethod(handler, flags).Invoke(main, new object[] { dgv, new DataGridViewCellEventArgs(0, 0) });
+            BlobViewerTests.Modal(() => main.GetType().GetMethod(handler, flags).Invoke(main, new object[] { dgv, new DataGridViewCellEventArgs(0, 0) }),
+                viewer => { text = viewer.Controls.OfType<Label>().Single().Text; viewer.Close(); });
             return text;
         }
 

@@ -67,7 +67,7 @@ namespace Tests
 
         // Runs a click; while it waits on a modal window, that window is handed to act (default:
         // closed) until it goes. Returns the first one seen.
-        static Form Modal(Action click, Action<Form> act = null)
+        internal static Form Modal(Action click, Action<Form> act = null)
         {
             Form seen = null;
             var timer = new Timer { Interval = 100 };
