@@ -125,6 +125,7 @@ namespace Tests
             Assert.True(logic.Authenticate(1, "engineer"));
             Assert.Equal(2, logic.DoQuery("[ViewCards(1)]").Tables[0].Rows.Count);
             Assert.Equal(5, logic.DoQuery("[ViewTimezones(1)]").Tables[0].Rows.Count);
+            Assert.Contains(logic.DoQuery("[AllTables]").Tables[0].Rows.Cast<DataRow>(), r => "Doors".Equals(r["TABLE_NAME"]));
         }
 
         [Fact]
@@ -220,7 +221,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TableTypeCellRunsTableInfo()
+        public void TableTypeAndTableNameCellsRunTableInfoAndTopRows()
         {
             var f = Connected(CompactDb());
             Query(f, "[AllTables]");
@@ -228,6 +229,13 @@ namespace Tests
             Call(f, "dgvQueryResult_CellClick", null, new DataGridViewCellEventArgs(3, 0));
             Assert.Equal("[TableInfo(...)(Doors)]", Box(f).Text);
             Assert.Equal("2", Get<Label>(f, "lblRowCountValue").Text);
+            Query(f, "[AllTables]");
+            Call(f, "dgvQueryResult_CellClick", null, new DataGridViewCellEventArgs(2, 0));
+            Assert.Equal("select top(100) * from Doors", Box(f).Text);
+            Assert.Equal("2", Get<Label>(f, "lblRowCountValue").Text);
+            Query(f, "select TOP 1 * from Doors order by DoorID desc;");
+            Assert.Equal("Goods in", Get<DataGridView>(f, "dgvQueryResult").Rows[0].Cells[1].Value);
+            Assert.Equal("1", Get<Label>(f, "lblRowCountValue").Text);
         }
 
         [Fact]

@@ -3,10 +3,12 @@
 // the server's data is kept in a SQLite file whose path the environment variable OEM_STUB_DB
 // gives (stubs/oem-sample.sql makes one); host and port are not used. With no file set, or one
 // that can't be opened, GetListOfOperators returns null, as when the server can't be reached.
+// QueryDb runs SQL Server's catalogue views and TOP (n) on the file through ../SqliteCatalog.cs.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using Mono.Data.Sqlite;
+using Stubs;
 
 namespace Paxton.Net2.OemClientLibrary
 {
@@ -45,6 +47,7 @@ namespace Paxton.Net2.OemClientLibrary
 			try {
 				if (db.State != ConnectionState.Open) {
 					db.Open();
+					SqliteCatalog.AttachInformationSchema(db);
 				}
 				return new OemResult(Fill(new DataSet(), "select OperatorID, Name from Operators"));
 			} catch (Exception e) {
@@ -73,7 +76,7 @@ namespace Paxton.Net2.OemClientLibrary
 		public DataSet QueryDb(string query)
 		{
 			try {
-				return Fill(new DataSet(), query);
+				return Fill(new DataSet(), SqliteCatalog.TranslateTop(query));
 			} catch (Exception e) {
 				LastErrorMessage = e.Message;
 				return null;
