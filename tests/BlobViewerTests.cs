@@ -2,12 +2,16 @@ extern alias V2;
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using V2::BlobViewer;
 using Xunit;
 using Strings = V2::dr.Strings;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Tests
 {
@@ -227,6 +231,40 @@ namespace Tests
             Assert.True(db.Connect(Db("create table T(a); insert into T values(1),(2);"), "pw"));
             Assert.Equal(2, db.Query(db.CleanFilter("select * from T")).Tables[0].Rows.Count);
             Assert.False(new SqlCeDataSource().Connect("/nonexistent.sdf", "pw"));
+        }
+
+        [Fact]
+        public void ConnectionStringKindConnectsToSqlServerStandInAndQueries()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            string file = Db("create table T(a, b); insert into T values(1, 'x'),(2, null);");
+            new Thread(() => Stubs.SqlServerStub.Main(new[] { port.ToString(), file })) { IsBackground = true }.Start();
+            var form = new MainForm();
+            // Slot 1, then the string; the first prefab's SQL is hidden, so its error box is closed.
+            Modal(() => Call(form, "connectMenuItem_Click", null, EventArgs.Empty), f =>
+            {
+                if (f is DatabaseSelectDialog)
+                {
+                    f.Controls.OfType<ComboBox>().Single().SelectedIndex = 1;
+                    f.Controls.OfType<Button>().First(b => b.Text == Strings.f()).PerformClick();
+                }
+                else if (f is ConnectionStringForm)
+                {
+                    f.Controls.OfType<TextBox>().Single().Text = "Data Source=127.0.0.1," + port + ";User ID=sa;Password=x";
+                    f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                }
+                else
+                {
+                    f.Close();
+                }
+            });
+            Assert.Equal(Strings.bp(), Get<ToolStripMenuItem>(form, "connectMenuItem").Text);
+            Run(form, "select top(1) * from T order by a desc");
+            Assert.Equal("1", Get<Label>(form, "resultCountLabel").Text);
+            Assert.Equal(2L, Get<DataGridView>(form, "resultsGrid").Rows[0].Cells[0].Value);
         }
 
         [Fact]
