@@ -123,7 +123,7 @@ namespace Net2WebAPI
         /// <param name="timeout">Request timeout [milliseconds].</param>
         /// 
         /// <param name="ignoreCertificateErrors">Ignore certificate warnings and errors.</param>
-        public Net2ApiClient(string host, int port, int timeout, bool ignoreCertificateErrors = true)
+        public Net2ApiClient(string host, int port, int timeout, bool ignoreCertificateErrors = false)
         {
             this.host = host;
             this.port = port;
@@ -1436,6 +1436,7 @@ namespace Net2WebAPI
             }
             this.hubConnection = new HubConnection(baseUrl);
             this.hubConnection.Reconnecting += HubConnectionReconnecting;
+            this.hubConnection.Reconnected += HubConnectionReconnected;
             this.hubConnection.Closed += HubConnectionClosed;
             this.hubProxy = this.hubConnection.CreateHubProxy(ba.bh.Bw());
             this.hubProxy.On<List<ApiSignalRLiveEvent>>(ba.bh.BX(), new Action<List<ApiSignalRLiveEvent>>(HandleLiveEvents));
@@ -1467,6 +1468,14 @@ namespace Net2WebAPI
                 SignalRReconnecting?.Invoke(this, EventArgs.Empty);
             }
             catch { }
+        }
+
+        /// <summary>
+        /// Called by SignalR client when a reconnect succeeded: the hub is usable again.
+        /// </summary>
+        private void HubConnectionReconnected()
+        {
+            this.signalRState = SignalRState.Connected;
         }
 
         /// <summary>
