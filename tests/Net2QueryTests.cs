@@ -9,7 +9,9 @@ using System.Windows.Forms;
 using BlobViewer;
 using Mono.Data.Sqlite;
 using Net2Query.Controller;
+using Net2Query.Model;
 using Net2Query.View;
+using Paxton.Net2.OemClientLibrary;
 using Xunit;
 
 // Windows Forms under Mono is not safe across threads, and the tests share settings and the
@@ -112,6 +114,9 @@ namespace Tests
             t.Start();
             Click(f, "aboutToolStripMenuItem_Click");
             Assert.Same(splash, Get<AboutDialog>(f, "m_SplashForm"));
+            // An assembly the resolver doesn't serve is left to fail as usual.
+            var resolve = typeof(MainForm).Assembly.GetType("Net2Query.Program").GetMethod("MyResolveEventHandler");
+            Assert.Null(resolve.Invoke(null, new object[] { null, new ResolveEventArgs("Net2Query.resources") }));
         }
 
         [Fact]
@@ -126,6 +131,16 @@ namespace Tests
             Assert.Equal(2, logic.DoQuery("[ViewCards(1)]").Tables[0].Rows.Count);
             Assert.Equal(5, logic.DoQuery("[ViewTimezones(1)]").Tables[0].Rows.Count);
             Assert.Contains(logic.DoQuery("[AllTables]").Tables[0].Rows.Cast<DataRow>(), r => "Doors".Equals(r["TABLE_NAME"]));
+            // A reconnect logs the operator in again; a failed second connect leaves nothing connected.
+            var xs = new Net2XS();
+            Assert.True(xs.Connect("localhost", 8025));
+            Assert.True(xs.Authenticate(1, "engineer"));
+            xs.Net2ServerDisconnected(null, new Net2OemDisconnectedEventArgs());
+            xs.Net2ServerReconnected(null, new Net2OemReconnectedEventArgs());
+            Assert.Equal(3, xs.ViewDoors().Tables[0].Rows.Count);
+            Environment.SetEnvironmentVariable("OEM_STUB_DB", null);
+            Assert.False(xs.Connect("localhost", 8025));
+            Assert.False(xs.IsConnected || xs.IsAuthenticated);
         }
 
         [Fact]
@@ -185,6 +200,9 @@ namespace Tests
             Assert.Equal("select 3", Box(f).Text);
             Click(f, "btnRight_Click");
             Assert.Equal("select 1", Box(f).Text);
+            // A new connection, here cancelled at the kind dialog, starts with no history to browse.
+            BlobViewerTests.Modal(() => Call(f, "Connect"));
+            Assert.False(Get<Button>(f, "btnLeft").Enabled);
         }
 
         [Fact]
@@ -272,11 +290,26 @@ namespace Tests
             OemDb();
             string query = Path.Combine(Dir, "cl.sql"), export = Path.Combine(Dir, "out", "cl.csv");
             File.WriteAllText(query, "select Name, DoorIDs from DoorGroups;\nupdate Doors set Name = 'x';\nselect Name from Departments where DepartmentID = 1");
-            var f = new MainForm();
-            f.HandleArgs(new[] { "/qf", query, "/ef", export, "/on", "System Engineer", "/pw", "engineer", "/cs", "yes", "/ah", "no", "/sc", "," });
+            Func<string, MainForm> run = file => {
+                var m = new MainForm();
+                m.HandleArgs(new[] { "/qf", query, "/ef", file, "/on", "System Engineer", "/pw", "engineer", "/cs", "yes", "/ah", "no", "/sc", "," });
+                return m;
+            };
+            var f = run(export);
             Assert.False(f.DoRun);
             Assert.Equal(new[] { "Ground floor,\"1,2\"", "Secure,3", "Sales" }, File.ReadAllLines(export));
             Assert.Equal("Front entrance", Get<BaseLogic>(f, "m_Logic").DoQuery("select Name from Doors where DoorID = 1").Tables[0].Rows[0][0]);
+            // A bare file name is written in the current folder; a write that fails keeps the window.
+            string cwd = Environment.CurrentDirectory, bare = Path.Combine(Dir, "bare.csv");
+            File.Delete(bare);
+            Environment.CurrentDirectory = Dir;
+            try {
+                Assert.False(run("bare.csv").DoRun);
+            } finally {
+                Environment.CurrentDirectory = cwd;
+            }
+            Assert.Equal(3, File.ReadAllLines(bare).Length);
+            Assert.True(run(Dir).DoRun);
         }
 
         [Fact]

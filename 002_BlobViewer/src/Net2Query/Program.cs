@@ -48,7 +48,8 @@ namespace Net2Query
                         return Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"SqlServerCe40\System.Data.SqlServerCe.dll"));
                 }
             }
-            return Assembly.LoadFrom("");
+            // Any other assembly, or the engine for another database type, is left unresolved.
+            return null;
         }
 
     }

@@ -38,6 +38,8 @@ namespace Net2Query.Model
 		public bool Connect(string host, int port)
 		{
 			m_Logger.Debug(String.Format("Connect to {0}:{1}", host, port));
+			// A client of an earlier call is released first, and its flags go with it.
+			Dispose();
 			m_Client = new OemClient(host, port);
 			// Handlers are attached before the first server call, so the flags follow the link
 			// from the start.
@@ -320,9 +322,11 @@ namespace Net2Query.Model
 					m_Logger.Debug("Net2 client disposed");
 				}
 			} catch {}
-			// Client and user id are reset even when disposing the client throws.
+			// Client, user id and flags are reset even when disposing the client throws.
 			m_Client = null;
 			m_UserId = -1;
+			m_Connected = false;
+			m_Authenticated = false;
 		}
 
 		public void Net2ServerDisconnected(object sender, Net2OemDisconnectedEventArgs e)
@@ -335,14 +339,14 @@ namespace Net2Query.Model
 
 		public void Net2ServerReconnected(object sender, Net2OemReconnectedEventArgs e)
 		{
-			if (e.ReAuthenticationRequired) {
-				try {
-					// Set first because Authenticate throws when not connected. A failed re-login
-					// leaves IsAuthenticated false.
-					m_Connected = true;
-					Authenticate(m_UserId, m_Password);
-				} catch {}
-			}
+			// The disconnect cleared both flags, so the stored operator logs in again on every
+			// reconnect, whether or not the server asks for it.
+			try {
+				// Set first because Authenticate throws when not connected. A failed re-login
+				// leaves IsAuthenticated false.
+				m_Connected = true;
+				Authenticate(m_UserId, m_Password);
+			} catch {}
 		}
 
 		// convert numeric representation of version to string

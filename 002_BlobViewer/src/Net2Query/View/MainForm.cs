@@ -171,7 +171,7 @@ namespace Net2Query.View {
                     if (partT.Length > 0) {
                         // A result is exported only when IsNonSelectQuery says the query is not a
                         // non-select one. Other parts are logged and skipped, and the run still
-                        // counts as a success.
+                        // counts as a success; a result that can't be written fails the run.
                         if (!m_Logic.IsNonSelectQuery(partT)) {
                             ds = m_Logic.DoQuery(partT);
                             if (ds == null || ds.Tables.Count <= 0) {
@@ -179,7 +179,9 @@ namespace Net2Query.View {
                                 return false;
                             }
                             if (!String.IsNullOrWhiteSpace(outputFile)) {
-                                WriteExportFile(ds, outputFile, sepChar, appendToFile);
+                                if (!WriteExportFile(ds, outputFile, sepChar, appendToFile)) {
+                                    return false;
+                                }
                                 // The first exported part overwrites the file and every later part
                                 // appends to it. Example: "select a; select b" writes a's rows and
                                 // then b's rows into one file.
@@ -201,7 +203,7 @@ namespace Net2Query.View {
         private bool WriteExportFile(DataSet ds, string outputFile, char sepChar, bool appendToFile) {
             try {
                 // create a directory if need be
-                Directory.CreateDirectory(Path.GetDirectoryName(outputFile));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(outputFile)));
 
                 // write the file
                 List<string> lineItems = new List<string>();
@@ -353,6 +355,7 @@ namespace Net2Query.View {
             m_BackQueries.Clear();
             m_UniqueQueries.Clear();
             m_NaviQueryIdx = -1;
+            UpdateNaviButtons();
             m_NextTabNr = 1;
             // remove all query tabs
             // A copy is walked: Mono's tab collection shifts under each removal.
@@ -875,8 +878,8 @@ namespace Net2Query.View {
 
                         // do the rows
                         foreach (DataGridViewRow ddr in dgvQueryResult.Rows) {
-                            // The last grid row is never written.
-                            if (ddr.Index < dgvQueryResult.Rows.Count - 1) {
+                            // The grid's new-record row, where it shows one, is never written.
+                            if (!ddr.IsNewRow) {
                                 List<string> cellValues = new List<string>();
                                 foreach (DataGridViewCell ddc in ddr.Cells) {
                                     string tmp = ddc.Value.ToString();

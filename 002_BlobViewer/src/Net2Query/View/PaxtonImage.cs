@@ -9,6 +9,7 @@ namespace Net2Query.View
 	public class PaxtonImage : IDisposable
 	{
 		private Bitmap m_Bitmap;
+		private MemoryStream m_Stream;
 		private string m_Hash;
 
 		public Bitmap Image
@@ -47,17 +48,19 @@ namespace Net2Query.View
 
 		public PaxtonImage(byte[] value)
 		{
-			using (MemoryStream stream = new MemoryStream(value))
-			{
-				m_Bitmap = new Bitmap(stream);
-				CalcHash(value);
-			}
+			// The bitmap reads its stream for as long as it lives, so the stream is closed in
+			// Dispose, not here.
+			m_Stream = new MemoryStream(value);
+			m_Bitmap = new Bitmap(m_Stream);
+			CalcHash(value);
 		}
 
 		public void Dispose()
 		{
 			if (m_Bitmap != null)
 				m_Bitmap.Dispose();
+			if (m_Stream != null)
+				m_Stream.Dispose();
 		}
 
 		/// <summary>
