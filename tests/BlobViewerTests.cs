@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
+using Paxton.Net2.OemClientLibrary;
 using V2::BlobViewer;
 using Xunit;
 using Strings = V2::dr.Strings;
@@ -106,6 +107,10 @@ namespace Tests
         {
             var form = new MainForm();
             Assert.Equal(Strings.aY(), Get<ToolStripMenuItem>(form, "connectMenuItem").Text);
+            // A command line start skips the splash; About still opens.
+            typeof(MainForm).GetField("commandLineMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
+            Call(form, "MainForm_Load", null, EventArgs.Empty);
+            Assert.IsType<AboutDialog>(Modal(() => Call(form, "aboutMenuItem_Click", null, EventArgs.Empty)));
         }
 
         [Fact]
@@ -213,6 +218,13 @@ namespace Tests
             Assert.True(oem.Authenticate(3, "reception"));
             Assert.Equal(3, oem.Query("[ViewDoors]").Tables[0].Rows.Count);
             Assert.Equal(2, oem.Query("[ViewCards(1)]").Tables[0].Rows.Count);
+            // A reconnect signs the operator in again.
+            var session = new OemSession();
+            Assert.True(session.Connect("localhost", 8025));
+            Assert.True(session.Authenticate(3, "reception"));
+            session.OnDisconnected(null, new Net2OemDisconnectedEventArgs());
+            session.OnReconnected(null, new Net2OemReconnectedEventArgs());
+            Assert.Equal(3, session.GetDoors().Tables[0].Rows.Count);
         }
 
         [Fact]
@@ -262,6 +274,8 @@ namespace Tests
                 }
             });
             Assert.Equal(Strings.bp(), Get<ToolStripMenuItem>(form, "connectMenuItem").Text);
+            // The first prefab failed, so there is no history to step through.
+            Assert.False(Get<Button>(form, "previousButton").Enabled);
             Run(form, "select top(1) * from T order by a desc");
             Assert.Equal("1", Get<Label>(form, "resultCountLabel").Text);
             Assert.Equal(2L, Get<DataGridView>(form, "resultsGrid").Rows[0].Cells[0].Value);
@@ -300,6 +314,7 @@ namespace Tests
             Assert.Equal("a\r\nb", StringCleaner.TrimLines(" a \r\n\r\n b "));
             Assert.Equal("abc", StringCleaner.StripSeparators(" \"abc\"+; "));
             Assert.Equal("x = ~ANYTHINGELSE~", StringCleaner.ApplyTemplates("x = '''a'''", false, false));
+            Assert.Equal("x = '~ANYTHINGELSE~'", StringCleaner.ApplyTemplates("x = '~VARCHARSTRING~'", false, false));
         }
 
         [Fact]
@@ -316,6 +331,19 @@ namespace Tests
             Assert.True((bool)Call(form, "ValidateSqlFile", sql));
             Assert.True((bool)Call(form, "ExecuteSqlFile", sql, csv, ";"));
             Assert.Equal(new[] { "1;Sales", "2;Workshop", "3;Office" }, File.ReadAllLines(csv));
+            // A bare file name is written in the current folder; a write that fails fails the run.
+            string cwd = Environment.CurrentDirectory, dir = Path.GetDirectoryName(NewFile("bare.csv"));
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                Assert.True((bool)Call(form, "ExecuteSqlFile", sql, "bare.csv", ";"));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+            Assert.Equal(3, File.ReadAllLines(Path.Combine(dir, "bare.csv")).Length);
+            Assert.False((bool)Call(form, "ExecuteSqlFile", sql, dir, ";"));
             Assert.True(oem.Authenticate(1, "engineer"));
             Assert.Equal("Sales", oem.Query("[ViewDepartments]").Tables[0].Rows[0][1]);
         }

@@ -11,6 +11,8 @@ namespace BlobViewer
 	{
 		private Bitmap image;
 
+		private MemoryStream stream;
+
 		private string fingerprint;
 
 		public Bitmap CloneImage
@@ -52,11 +54,11 @@ namespace BlobViewer
 		/// </summary>
 		public HashedImage(byte[] bytes)
 		{
-			using (MemoryStream stream = new MemoryStream(bytes))
-			{
-				this.image = new Bitmap(stream);
-				this.ComputeFingerprint(bytes);
-			}
+			// The bitmap reads its stream for as long as it lives, so the stream is closed in
+			// Dispose, not here.
+			this.stream = new MemoryStream(bytes);
+			this.image = new Bitmap(this.stream);
+			this.ComputeFingerprint(bytes);
 		}
 
 		public void Dispose()
@@ -64,6 +66,10 @@ namespace BlobViewer
 			if (this.image != null)
 			{
 				this.image.Dispose();
+			}
+			if (this.stream != null)
+			{
+				this.stream.Dispose();
 			}
 		}
 

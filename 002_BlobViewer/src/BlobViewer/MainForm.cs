@@ -252,8 +252,8 @@ namespace BlobViewer
 
         /// <summary>
         /// Runs every statement in the file in order. It stops at the first statement with no
-        /// result table and returns false. Results go to outFile, and the file is only written when
-        /// a name is given.
+        /// result table, or whose result can't be written, and returns false. Results go to
+        /// outFile, and the file is only written when a name is given.
         /// </summary>
         private bool ExecuteSqlFile(string sqlFile, string outFile, string delimiter)
         {
@@ -292,7 +292,10 @@ namespace BlobViewer
                             }
                             if (!string.IsNullOrWhiteSpace(outFile))
                             {
-                                WriteResults(result, outFile, delimtChar, hasAppend);
+                                if (!WriteResults(result, outFile, delimtChar, hasAppend))
+                                {
+                                    return false;
+                                }
                                 // The first written result replaces any existing file. Every later
                                 // one is appended, so one run yields one file holding every result
                                 // in statement order.
@@ -323,7 +326,7 @@ namespace BlobViewer
             try
             {
 
-                Directory.CreateDirectory(Path.GetDirectoryName(outFilename));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(outFilename)));
                 var line = new List<string>();
 
                 using (TextWriter writer = new StreamWriter(outFilename, Append))
@@ -462,7 +465,7 @@ namespace BlobViewer
             }
             MfaWebClient db = new MfaWebClient();
             dataProvider = db;
-            if (!db.Connect(restHost, true, 8443))
+            if (!db.Connect(restHost, Settings.Default.AllowSelfSignedCert, 8443))
             {
                 Log.WarnFormat(Strings.bm(), restHost);
                 return false;
@@ -537,6 +540,7 @@ namespace BlobViewer
             queryStack.Clear();
             queryHistory.Clear();
             historyIndex = -1;
+            UpdateNavigationButtons();
             tabCounter = 1;
             // A copy is walked: Mono's tab collection shifts under each removal.
             foreach (TabPage tp in new System.Collections.ArrayList(queryTabs.TabPages))
@@ -1184,10 +1188,16 @@ namespace BlobViewer
         }
 
         /// <summary>
-        /// Reuses the splash form created on load, switched to its about mode.
+        /// Reuses the splash form created on load, switched to its about mode; a command line
+        /// start skipped the splash, so the form is made here then.
         /// </summary>
         private void aboutMenuItem_Click(object sender, EventArgs e)
         {
+            if (progressForm == null)
+            {
+                progressForm = new AboutDialog(Strings.bw());
+                progressForm.SetMiddleText = versionText;
+            }
             progressForm.SetCloseVisible = true;
             progressForm.ShowDialog();
         }
@@ -1345,8 +1355,8 @@ namespace BlobViewer
                         }
                         foreach (DataGridViewRow r in resultsGrid.Rows)
                         {
-                            // The grid's last row is left out of the export.
-                            if (r.Index < resultsGrid.Rows.Count - 1)
+                            // The grid's new-record row, where it shows one, is left out of the export.
+                            if (!r.IsNewRow)
                             {
                                 var line = new List<string>();
                                 foreach (DataGridViewCell c in r.Cells)

@@ -29,7 +29,7 @@ namespace BlobViewer
             return ConvertResultToDataSet(restAPIClient.Query<Dictionary<string, string>>(Translate(query)));
         }
 
-        public bool Connect(string serverName, bool useHttps = true, int serverPort = 8443)
+        public bool Connect(string serverName, bool useHttps = false, int serverPort = 8443)
         {
             // Any earlier client logs out first, so one instance holds one session.
             Disconnect();

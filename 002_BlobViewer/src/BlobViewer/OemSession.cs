@@ -41,6 +41,8 @@ namespace BlobViewer
         {
             LOG.Debug(string.Format("EstablishNet2CLConnection({0},{1})", serverName, serverPort));
 
+            // A client of an earlier call is released first, and its flags go with it.
+            Disconnect();
             oemClient = new OemClient(serverName, serverPort);
 
             // These handlers keep oemCLConnected and userConnected in step with the server link.
@@ -341,6 +343,8 @@ namespace BlobViewer
             }
             oemClient = null;
             userId = -1;
+            oemCLConnected = false;
+            userConnected = false;
         }
 
         /// <summary>
@@ -355,21 +359,19 @@ namespace BlobViewer
 
         public void OnReconnected(object sender, Net2OemReconnectedEventArgs e)
         {
-            // The link flag is set before Authenticate because Authenticate throws unless it is
-            // true. Failures are swallowed so nothing propagates out of this handler, and
-            // userConnected then stays false.
-            if (e.ReAuthenticationRequired)
+            // The drop cleared both flags, so the stored operator signs in again on every
+            // reconnect, whether or not the server asks for it. The link flag is set before
+            // Authenticate because Authenticate throws unless it is true. Failures are swallowed so
+            // nothing propagates out of this handler, and userConnected then stays false.
+            try
             {
-                try
-                {
-                    oemCLConnected = true;
+                oemCLConnected = true;
 
-                    Authenticate(userId, userPassword);
-                }
-                catch
-                {
-                    ; // ignore exceptions
-                }
+                Authenticate(userId, userPassword);
+            }
+            catch
+            {
+                ; // ignore exceptions
             }
         }
 

@@ -46,9 +46,10 @@ namespace BlobViewer
 				{
 					return Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Strings.a(), Strings.B()));
 				}
-				return Assembly.LoadFrom(Strings.b());
+				return null;
 			}
-			return Assembly.LoadFrom(Strings.b());
+			// Any other assembly is left unresolved.
+			return null;
 		}
 	}
 }

@@ -68,13 +68,14 @@ namespace BlobViewer
                 return text;
             }
 
-            // White space comes off first so ';' and '+' at line ends can be reached, then again
-            // before the quotes. Example: a line "\"abc\" + ;" ends as abc.
+            // White space comes off first so ';' and '+' at line ends can be reached, with the
+            // spaces between them, then again before the quotes. Example: a line "\"abc\" + ;"
+            // ends as abc.
             return TrimLinesChars(
                            TrimLines(
                                  TrimLinesChars(
                                        TrimLines(text),
-                                       new char[] { ';', '+' }))
+                                       new char[] { ';', '+', ' ' }))
                            , new char[] { '\"' });
         }
 
@@ -113,11 +114,11 @@ namespace BlobViewer
 
                 if (m.Value.StartsWith(SQL2) && canReturnNull)
                 {
-                    return Regex.Replace(m.Value, SQL_STRING, SQL_KEYWORD);
+                    return Regex.Replace(m.Value, SQL_VARCHARSTRING, SQL_KEYWORD);
                 }
                 else if (m.Value.StartsWith(SQL2) && !canReturnNull)
                 {
-                    return Regex.Replace(m.Value, SQL_STRING, SQL_ANYTHING_ELSE);
+                    return Regex.Replace(m.Value, SQL_VARCHARSTRING, SQL_ANYTHING_ELSE);
                 }
 
                 // Quoted number placeholders are kept as they are whatever the flags.
