@@ -46,9 +46,8 @@ namespace BlobViewer
 				{
 					return Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Strings.a(), Strings.B()));
 				}
-				return null;
 			}
-			// Any other assembly is left unresolved.
+			// Any other assembly, or the engine for another connection kind, is left unresolved.
 			return null;
 		}
 	}
