@@ -1,5 +1,4 @@
 using Microsoft.AspNet.SignalR.Client;
-using Microsoft.AspNet.SignalR.Client.Http;
 using Net2WebAPI.DAOs;
 using Net2WebAPI.Exceptions;
 using Newtonsoft.Json;
@@ -71,7 +70,7 @@ namespace Net2WebAPI
 
         private IHubProxy hubProxy;
 
-        private System.Threading.Thread signalRThread;
+        private Thread signalRThread;
         
         private bool ignoreCertificateErrors;
 
@@ -155,8 +154,7 @@ namespace Net2WebAPI
                 {
                     throw new ApiException(ba.bh.a());
                 }
-                System.Threading.ThreadStart threadStart = new System.Threading.ThreadStart(this.SignalRMonitor);
-                this.signalRThread = new System.Threading.Thread(threadStart);
+                this.signalRThread = new Thread(this.SignalRMonitor);
                 this.signalRThread.Start();
             }
         }
@@ -1392,7 +1390,7 @@ namespace Net2WebAPI
         }
 
         /// <summary>
-        /// THread for re-connecting SignalR connection, if disconnected.
+        /// Thread for re-connecting SignalR connection, if disconnected.
         /// </summary>
         private void SignalRMonitor()
         {
@@ -1439,22 +1437,21 @@ namespace Net2WebAPI
             this.hubConnection.Reconnected += HubConnectionReconnected;
             this.hubConnection.Closed += HubConnectionClosed;
             this.hubProxy = this.hubConnection.CreateHubProxy(ba.bh.Bw());
-            this.hubProxy.On<List<ApiSignalRLiveEvent>>(ba.bh.BX(), new Action<List<ApiSignalRLiveEvent>>(HandleLiveEvents));
-            this.hubProxy.On<List<ApiSignalRRollCallEvent>>(ba.bh.Bx(), new Action<List<ApiSignalRRollCallEvent>>(HandleRollCallEvents));
-            this.hubProxy.On<List<ApiSignalRDoorEvent>>(ba.bh.BY(), new Action<List<ApiSignalRDoorEvent>>(HandleDoorEvents));
-            this.hubProxy.On<List<ApiSignalRDoorStatusEvent>>(ba.bh.By(), new Action<List<ApiSignalRDoorStatusEvent>>(HandleDoorStatusEvents));
+            this.hubProxy.On<List<ApiSignalRLiveEvent>>(ba.bh.BX(), HandleLiveEvents);
+            this.hubProxy.On<List<ApiSignalRRollCallEvent>>(ba.bh.Bx(), HandleRollCallEvents);
+            this.hubProxy.On<List<ApiSignalRDoorEvent>>(ba.bh.BY(), HandleDoorEvents);
+            this.hubProxy.On<List<ApiSignalRDoorStatusEvent>>(ba.bh.By(), HandleDoorStatusEvents);
             Authorize(this.hubConnection);
             Task task;
             if (this.ignoreCertificateErrors)
             {
-                TrustingHttpClient httpClient = new TrustingHttpClient();
-                task = this.hubConnection.Start((IHttpClient)httpClient);
+                task = this.hubConnection.Start(new TrustingHttpClient());
             }
             else
             {
                 task = this.hubConnection.Start();
             }
-            task.ContinueWith(new Action<Task>(this.HubConnectionStarted)).Wait();
+            task.ContinueWith(this.HubConnectionStarted).Wait();
         }
 
         /// <summary>
