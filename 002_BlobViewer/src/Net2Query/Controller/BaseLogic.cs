@@ -113,9 +113,9 @@ namespace Net2Query.Controller
 							+ " order by name",
 							FUNCTION_COL, FUNCTIONTYPE_COL);
 					case QRY_ALL_PROCESSES:
-						return String.Format("EXEC sp_who");
+						return "EXEC sp_who";
 					case QRY_ALL_STATISTICS:
-						return String.Format("EXEC sp_monitor");
+						return "EXEC sp_monitor";
 					default:
 						if (Regex.IsMatch(query, QRY_TABLE_INFO_RE)) {
 							StringBuilder builder = new StringBuilder();

@@ -68,7 +68,7 @@ namespace Net2Query.Controller
 			"[ViewTimezones]";
 		private const string SDK_VIEW_TIMEZONES2 =
 			"[ViewTimezones(timezone_id)]";
-		private const string SDK_VIEW_TIMZONES2_RE =
+		private const string SDK_VIEW_TIMEZONES2_RE =
 			@"^\[ViewTimezones\((\d+)\)\]$";
 		private const string SDK_VIEW_USERRECORDS =
 			"[ViewUserRecords]";
@@ -187,8 +187,8 @@ namespace Net2Query.Controller
 						Match matches = Regex.Match(query, SDK_VIEW_USER_INDV_ACCESS_ADVPERM_RE);
 						return HandleUserIndividualAccessAdvancedPermissions(int.Parse(matches.Groups[1].Value));
 					}
-					if (Regex.IsMatch(query, SDK_VIEW_TIMZONES2_RE)) {
-						Match matches = Regex.Match(query, SDK_VIEW_TIMZONES2_RE);
+					if (Regex.IsMatch(query, SDK_VIEW_TIMEZONES2_RE)) {
+						Match matches = Regex.Match(query, SDK_VIEW_TIMEZONES2_RE);
 						return HandleViewTimezoneBlocks(int.Parse(matches.Groups[1].Value));
 					}
 					// Everything else, including [TableInfo(...)(...)] and the shared prefabs, is

@@ -707,11 +707,10 @@ namespace Net2Query.View {
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData) {
-            IntPtr hLParam = msg.WParam;
-            int xLParam = hLParam.ToInt32();
+            int keyCode = msg.WParam.ToInt32();
             
             // check for F11
-            if (xLParam == 122) {
+            if (keyCode == (int)Keys.F11) {
                 switch (WindowState) {
                     case FormWindowState.Normal:
                         WindowState = FormWindowState.Maximized;
@@ -759,8 +758,8 @@ namespace Net2Query.View {
         }
 
         private void MainForm_Shown(object sender, EventArgs e) {
-            // Shown only after command-line connection succeeded, so no connect dialog is needed
-            // here.
+            // After a command-line connection no connect dialog is needed; otherwise Connect asks
+            // for one.
             if (m_ConnectedToNet2) {
                 DBType = DatabaseSelectDialog.DatabaseIndex.Slot3;
                 AddNewTab(null);
@@ -809,7 +808,7 @@ namespace Net2Query.View {
         private bool isAllTablesQuery {
             get {
                 // The match is exact and case-sensitive on the whole query box text.
-                return "[AllTables]".Equals(GetCurQueryBox().Text);
+                return BaseLogic.QRY_ALL_TABLES.Equals(GetCurQueryBox().Text);
             }
         }
 
@@ -900,7 +899,7 @@ namespace Net2Query.View {
 
         private void dgvQueryResult_CellClick(object sender, DataGridViewCellEventArgs e) {
             if ((e.ColumnIndex >= 0) && (e.RowIndex >= 0)) {
-                if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].HeaderText.ToUpper().Equals("TABLE_NAME")) {
+                if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].HeaderText.ToUpper().Equals(BaseLogic.TABLENAME_COL)) {
                     // generate a query for the table that the user has selected
                     DataGridViewRow ddr = dgvQueryResult.Rows[e.RowIndex];
                     string tableName = ddr.Cells[e.ColumnIndex].FormattedValue.ToString();
@@ -908,7 +907,7 @@ namespace Net2Query.View {
                     if (tableName.Contains(" ")) {
                         tableName = String.Format("\"{0}\"", tableName);
                     }
-                    string tableSchema = ddr.Cells["TABLE_SCHEMA"].FormattedValue.ToString();
+                    string tableSchema = ddr.Cells[BaseLogic.TABLESCHEMA_COL].FormattedValue.ToString();
                     if (tableSchema.Length > 0) {
                         GetCurQueryBox().Text = String.Format("select top(100) * from {0}.{1}", tableSchema, tableName);
                     } else {
@@ -918,12 +917,12 @@ namespace Net2Query.View {
                     // in the table list.
                     m_SavedScrollPosition = dgvQueryResult.FirstDisplayedScrollingRowIndex;
                     DoQuery();
-                } else if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].HeaderText.ToUpper().Equals("TABLE_TYPE")) {
+                } else if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].HeaderText.ToUpper().Equals(BaseLogic.TABLETYPE_COL)) {
                     // generate a column type query for the table that the user has selected
                     DataGridViewRow ddr = dgvQueryResult.Rows[e.RowIndex];
                     // Assumes the TABLE_TYPE column comes right after TABLE_NAME.
                     string tableName = ddr.Cells[e.ColumnIndex - 1].FormattedValue.ToString();
-                    string tableSchema = ddr.Cells["TABLE_SCHEMA"].FormattedValue.ToString();
+                    string tableSchema = ddr.Cells[BaseLogic.TABLESCHEMA_COL].FormattedValue.ToString();
                     if (tableSchema.Length <= 0) {
                         // An empty schema is sent as "..." so the [TableInfo(...)(...)] text
                         // always has two filled-in groups.
@@ -932,7 +931,7 @@ namespace Net2Query.View {
                     GetCurQueryBox().Text = String.Format("[TableInfo({0})({1})]", tableSchema, tableName);
                     m_SavedScrollPosition = dgvQueryResult.FirstDisplayedScrollingRowIndex;
                     DoQuery();
-                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals("~StoredProcedureName~")) {
+                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals(BaseLogic.STOREDPROC_COL)) {
                     // get the name of the stored procedure
                     string name = dgvQueryResult.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString();
                     // try to get the text of the stored procedure
@@ -944,7 +943,7 @@ namespace Net2Query.View {
                     // AddNewTab reuses a tab with the same name, so opening a procedure again
                     // replaces that tab's text.
                     AddNewTab(name).Text = sps;
-                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals("~FunctionName~")) {
+                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals(BaseLogic.FUNCTION_COL)) {
                     // get the name of the function
                     string name = dgvQueryResult.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString();
                     // try to get the text of the function
@@ -979,22 +978,22 @@ namespace Net2Query.View {
 
         private void dgvQueryResult_CellMouseEnter(object sender, DataGridViewCellEventArgs e) {
             if ((e.ColumnIndex >= 0) && (e.RowIndex >= 0)) {
-                if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].Name.ToUpper().Equals("TABLE_NAME")) {
+                if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].Name.ToUpper().Equals(BaseLogic.TABLENAME_COL)) {
                     dgvQueryResult.Cursor = Cursors.Hand;
                     if (!m_TableTipped) {
                         ShowGridToolTip("Click to generate select query for this table");
                     }
-                } else if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].Name.ToUpper().Equals("TABLE_TYPE")) {
+                } else if (isAllTablesQuery && dgvQueryResult.Columns[e.ColumnIndex].Name.ToUpper().Equals(BaseLogic.TABLETYPE_COL)) {
                     dgvQueryResult.Cursor = Cursors.Hand;
                     if (!m_TableTipped) {
                         ShowGridToolTip("Click to generate column type query for this table");
                     }
-                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals("~StoredProcedureName~")) {
+                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals(BaseLogic.STOREDPROC_COL)) {
                     dgvQueryResult.Cursor = Cursors.Hand;
                     if (!m_TableTipped) {
                         ShowGridToolTip("Click to open a new query tab for this stored procedure");
                     }
-                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals("~FunctionName~")) {
+                } else if (dgvQueryResult.Columns[e.ColumnIndex].HeaderText.Equals(BaseLogic.FUNCTION_COL)) {
                     dgvQueryResult.Cursor = Cursors.Hand;
                     if (!m_TableTipped) {
                         ShowGridToolTip("Click to open a new query tab for this function");

@@ -69,9 +69,9 @@ namespace Net2Query.View
 		/// </summary>
 		private void CalcHash(byte[] value)
 		{
-			using (SHA1Managed x = new SHA1Managed())
+			using (SHA1Managed sha1 = new SHA1Managed())
 			{
-				string hash = BitConverter.ToString(x.ComputeHash(value)).Replace("-", "");
+				string hash = BitConverter.ToString(sha1.ComputeHash(value)).Replace("-", "");
 				StringBuilder sb = new StringBuilder();
 				for (int i = 0; i < hash.Length; i+=5)
 				{
