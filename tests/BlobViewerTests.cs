@@ -287,8 +287,8 @@ namespace Tests
             // SqlLogin hands user and password to Connect(serverName, databaseName).
             var db = new SqlDataSource();
             Assert.False(db.Connect("'", "pw"));
-            Assert.False(string.IsNullOrEmpty(((DataSourceBase)db).ActiveSource));
-            Assert.False(db.ActiveSource("nonsense"));
+            Assert.False(string.IsNullOrEmpty(db.LastErrorMessage));
+            Assert.False(db.ConnectWithConnectionString("nonsense"));
         }
 
         [Fact]
@@ -302,9 +302,9 @@ namespace Tests
         public void OnlyNonSelectTextAsksFirst()
         {
             var db = new SqlCeDataSource();
-            Assert.False(db.IsPlainTable("SELECT * from T"));
-            Assert.False(db.IsPlainTable("[AllTables]"));
-            Assert.True(db.IsPlainTable("update T set a = 1"));
+            Assert.False(db.IsNonSelectQuery("SELECT * from T"));
+            Assert.False(db.IsNonSelectQuery("[AllTables]"));
+            Assert.True(db.IsNonSelectQuery("update T set a = 1"));
             Assert.False(db.IsBracketed(" [AllTables]"));
         }
 

@@ -53,7 +53,7 @@ namespace BlobViewer
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (msg.WParam.ToInt32() == 27)
+            if (msg.WParam.ToInt32() == (int)Keys.Escape)
                 Close();
             return base.ProcessCmdKey(ref msg, keyData);
         }

@@ -10,7 +10,7 @@ namespace BlobViewer
 {
     /// <summary>
     /// Modal dialog that shows one radio button per option and returns the checked text through
-    /// Choice().
+    /// GetChoice().
     /// </summary>
     public class ChoiceDialog : Form
     {
@@ -28,7 +28,7 @@ namespace BlobViewer
         /// Replaces every existing button, so calling it again does not stack old options. Each
         /// call rebuilds the options from the list given.
         /// </summary>
-        public void Choice(List<string> choices)
+        public void SetChoices(List<string> choices)
         {
             foreach (RadioButton button in radioButtons)
                 Controls.Remove(button);
@@ -49,11 +49,11 @@ namespace BlobViewer
         /// Falls back to the first option if none is checked. With an empty list, radioButtons[0]
         /// throws.
         /// </summary>
-        public string Choice()
+        public string GetChoice()
         {
             foreach (RadioButton button in radioButtons)
             {
-                if (button.Checked == true)
+                if (button.Checked)
                     return button.Text;
             }
             return radioButtons[0].Text;
@@ -66,7 +66,7 @@ namespace BlobViewer
 
         private void ChoiceDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (accepted == true)
+            if (accepted)
             {
                 Net2Query.Properties.Settings.Default.Save();
                 DialogResult = DialogResult.OK;
@@ -79,11 +79,11 @@ namespace BlobViewer
         {
             switch (msg.WParam.ToInt32())
             {
-                case 13:
+                case (int)Keys.Enter:
                     accepted = true;
                     Close();
                     break;
-                case 27:
+                case (int)Keys.Escape:
                     Close();
                     break;
             }
@@ -147,7 +147,7 @@ namespace BlobViewer
             Controls.Add(okButton);
             Font = new Font(Strings.K(), 11.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
             FormBorderStyle = FormBorderStyle.FixedDialog;
-            Icon = (System.Drawing.Icon)resources.GetObject(Strings.k());
+            Icon = (Icon)resources.GetObject(Strings.k());
             Margin = new Padding(4);
             MaximizeBox = false;
             MinimizeBox = false;

@@ -42,7 +42,7 @@ namespace BlobViewer
         /// <summary>
         /// Holds the message from the last failed Connect or MFA request.
         /// </summary>
-        public string ActiveSource
+        public string LastErrorMessage
         {
             get { return lastErrorMessage; }
             set { lastErrorMessage = value; }
@@ -72,7 +72,7 @@ namespace BlobViewer
             return Regex.IsMatch(query, @"^\[.*\]$");
         }
 
-        public bool IsPlainTable(string query)
+        public bool IsNonSelectQuery(string query)
         {
             // Case is ignored: any text that does not start with "select" counts.
             return !IsBracketed(query) && !query.ToLower().StartsWith("select");

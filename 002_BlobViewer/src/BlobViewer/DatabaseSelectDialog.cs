@@ -44,14 +44,14 @@ namespace BlobViewer
 		public DatabaseSelectDialog()
 		{
 			this.InitializeComponent();
-			int num = Settings.Default.SelectedDB;
+			int selectedIndex = Settings.Default.SelectedDB;
 			// The list has five entries, indices 0 to 4. A stored value past the end, such as the
 			// default 5, falls back to 4.
-			if (num >= this.databaseComboBox.Items.Count)
+			if (selectedIndex >= this.databaseComboBox.Items.Count)
 			{
-				num = 4;
+				selectedIndex = 4;
 			}
-			this.databaseComboBox.SelectedIndex = num;
+			this.databaseComboBox.SelectedIndex = selectedIndex;
 		}
 
 		private void OkButton_Click(object sender, EventArgs e)
@@ -81,11 +81,11 @@ namespace BlobViewer
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			int num = msg.WParam.ToInt32();
+			int keyCode = msg.WParam.ToInt32();
 			// WParam 13 is the Enter key code and 27 is Escape. Enter counts as OK.
-			if (num != 13)
+			if (keyCode != (int)Keys.Enter)
 			{
-				if (num == 27)
+				if (keyCode == (int)Keys.Escape)
 				{
 					this.Close();
 				}

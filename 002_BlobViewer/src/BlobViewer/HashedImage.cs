@@ -75,19 +75,19 @@ namespace BlobViewer
 
 		private void ComputeFingerprint(byte[] bytes)
 		{
-			using (SHA1Managed sHA1Managed = new SHA1Managed())
+			using (SHA1Managed sha1 = new SHA1Managed())
 			{
-				string text = BitConverter.ToString(sHA1Managed.ComputeHash(bytes)).Replace(Strings.cQ(), Strings.b());
+				string hash = BitConverter.ToString(sha1.ComputeHash(bytes)).Replace(Strings.cQ(), Strings.b());
 				StringBuilder stringBuilder = new StringBuilder();
 				// Splits the text into five-character groups joined by '-'. Substring throws
 				// unless the length is a multiple of five.
-				for (int i = 0; i < text.Length; i += 5)
+				for (int i = 0; i < hash.Length; i += 5)
 				{
 					if (i > 0)
 					{
 						stringBuilder.Append('-');
 					}
-					stringBuilder.Append(text.Substring(i, 5));
+					stringBuilder.Append(hash.Substring(i, 5));
 				}
 				this.fingerprint = stringBuilder.ToString();
 			}

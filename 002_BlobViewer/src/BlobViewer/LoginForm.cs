@@ -78,12 +78,12 @@ namespace BlobViewer
 			switch (msg.WParam.ToInt32())
 			{
 			default:
-				if (msg.WParam.ToInt32() == 27)
+				if (msg.WParam.ToInt32() == (int)Keys.Escape)
 				{
 					Close();
 				}
 				break;
-			case 13:
+			case (int)Keys.Enter:
 				accepted = true;
 				Close();
 				break;

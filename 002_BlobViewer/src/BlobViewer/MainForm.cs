@@ -35,7 +35,7 @@ namespace BlobViewer
         private int savedScrollRow;
         private ToolTip toolTip;
         private bool toolTipShown;
-        private AboutDialog progressForm;
+        private AboutDialog aboutDialog;
         private DataSourceBase dataProvider;
         private List<string> storedQueries;
         private Label notConnectedLabel;
@@ -268,31 +268,31 @@ namespace BlobViewer
                     Log.WarnFormat(Strings.bb(), delimiter);
                     delimiter = Strings.BP();
                 }
-                char delimtChar = delimiter[0];
+                char delimiterChar = delimiter[0];
 
                 var commands = File.ReadAllText(sqlFile);
 
                 var splitter = new string[] { Strings.bC(), Strings.bc() };
                 // The file is split on either separator offered in the query tab. Empty pieces are
                 // removed, and pieces that trim to nothing are skipped below.
-                var querys = commands.Split(splitter, StringSplitOptions.RemoveEmptyEntries);
+                var statements = commands.Split(splitter, StringSplitOptions.RemoveEmptyEntries);
                 bool hasAppend = false;
-                foreach (var query0 in querys)
+                foreach (var statement in statements)
                 {
-                    var query = query0.Trim();
+                    var query = statement.Trim();
                     if (query.Length > 0)
                     {
-                        if (!dataProvider.IsPlainTable(query))
+                        if (!dataProvider.IsNonSelectQuery(query))
                         {
                             result = dataProvider.Query(query);
                             if (result == null || result.Tables.Count <= 0)
                             {
-                                Log.ErrorFormat(Strings.bD(), query, dataProvider.ActiveSource);
+                                Log.ErrorFormat(Strings.bD(), query, dataProvider.LastErrorMessage);
                                 return false;
                             }
                             if (!string.IsNullOrWhiteSpace(outFile))
                             {
-                                if (!WriteResults(result, outFile, delimtChar, hasAppend))
+                                if (!WriteResults(result, outFile, delimiterChar, hasAppend))
                                 {
                                     return false;
                                 }
@@ -321,7 +321,7 @@ namespace BlobViewer
         /// Writes the first table of the set as delimited lines. With headers on, each call writes
         /// its own header line, so an appended file has one header per result.
         /// </summary>
-        private bool WriteResults(DataSet resultSet, string outFilename, char delimiter, bool Append)
+        private bool WriteResults(DataSet resultSet, string outFilename, char delimiter, bool append)
         {
             try
             {
@@ -329,7 +329,7 @@ namespace BlobViewer
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(outFilename)));
                 var line = new List<string>();
 
-                using (TextWriter writer = new StreamWriter(outFilename, Append))
+                using (TextWriter writer = new StreamWriter(outFilename, append))
                 {
                     if (includeHeaders)
                     {
@@ -360,9 +360,9 @@ namespace BlobViewer
 
                 return true;
             }
-            catch (Exception e0)
+            catch (Exception e)
             {
-                Log.ErrorFormat(Strings.bf(), e0.Message);
+                Log.ErrorFormat(Strings.bf(), e.Message);
                 return false;
             }
         }
@@ -509,11 +509,11 @@ namespace BlobViewer
         /// Also flips the menu caption, which connectMenuItem_Click reads to decide whether to
         /// connect or disconnect.
         /// </summary>
-        private void ShowConnected(bool main)
+        private void ShowConnected(bool connected)
         {
-            connectMenuItem.Text = main ? Strings.bp() : Strings.aY();
-            splitContainer.Visible = main;
-            notConnectedLabel.Visible = !main;
+            connectMenuItem.Text = connected ? Strings.bp() : Strings.aY();
+            splitContainer.Visible = connected;
+            notConnectedLabel.Visible = !connected;
         }
 
         private void CenterNotConnectedLabel()
@@ -549,15 +549,15 @@ namespace BlobViewer
             }
             GetOrAddQueryTab();
 
-            var a = new DatabaseSelectDialog();
-            if (a.ShowDialog() != DialogResult.OK)
+            var selectDialog = new DatabaseSelectDialog();
+            if (selectDialog.ShowDialog() != DialogResult.OK)
             {
                 return;
             }
             bool connected = false;
             try
             {
-                SelectedConnectionKind = a.SelectedDatabase;
+                SelectedConnectionKind = selectDialog.SelectedDatabase;
 
                 switch (SelectedConnectionKind)
                 {
@@ -631,30 +631,30 @@ namespace BlobViewer
             {
                 return false;
             }
-            bool isDBExists;
+            bool succeeded;
             using (new WaitCursor())
             {
-                isDBExists = database.Connect(frm.GetHostText(), 8025);
+                succeeded = database.Connect(frm.GetHostText(), 8025);
             }
-            if (!isDBExists)
+            if (!succeeded)
             {
                 ShowError(string.Format(Strings.bK(), frm.GetHostText()));
                 return false;
             }
-            UserPickerForm loginFrm = new UserPickerForm();
-            loginFrm.ShowStatus(frm.GetHostText());
-            loginFrm.LoadUsers(database.GetUsers());
-            if (loginFrm.ShowDialog() != DialogResult.OK)
+            UserPickerForm userPicker = new UserPickerForm();
+            userPicker.ShowStatus(frm.GetHostText());
+            userPicker.LoadUsers(database.GetUsers());
+            if (userPicker.ShowDialog() != DialogResult.OK)
             {
                 return false;
             }
             using (new WaitCursor())
             {
-                isDBExists = database.Authenticate(loginFrm.GetSelectedUserId(), loginFrm.GetPassword());
+                succeeded = database.Authenticate(userPicker.GetSelectedUserId(), userPicker.GetPassword());
             }
-            if (!isDBExists)
+            if (!succeeded)
             {
-                ShowError(string.Format(Strings.bQ(), loginFrm.GetSelectedUserName()));
+                ShowError(string.Format(Strings.bQ(), userPicker.GetSelectedUserName()));
                 return false;
             }
             return true;
@@ -664,19 +664,19 @@ namespace BlobViewer
         {
             SqlDataSource database = new SqlDataSource();
             dataProvider = database;
-            CredentialsForm frmEdge = new CredentialsForm();
-            if (frmEdge.ShowDialog() != DialogResult.OK)
+            CredentialsForm credentialsForm = new CredentialsForm();
+            if (credentialsForm.ShowDialog() != DialogResult.OK)
             {
                 return false;
             }
             bool isConnected;
             using (new WaitCursor())
             {
-                isConnected = database.Connect(frmEdge.GetUserName(), frmEdge.GetPassword());
+                isConnected = database.Connect(credentialsForm.GetUserName(), credentialsForm.GetPassword());
             }
             if (!isConnected)
             {
-                ShowError(string.Format(Strings.bq(), dataProvider.ActiveSource));
+                ShowError(string.Format(Strings.bq(), dataProvider.LastErrorMessage));
                 return false;
             }
             return true;
@@ -686,19 +686,19 @@ namespace BlobViewer
         {
             SqlDataSource database = new SqlDataSource();
             dataProvider = database;
-            ConnectionStringForm frmEdge = new ConnectionStringForm();
-            if (frmEdge.ShowDialog() != DialogResult.OK)
+            ConnectionStringForm connectionStringForm = new ConnectionStringForm();
+            if (connectionStringForm.ShowDialog() != DialogResult.OK)
             {
                 return false;
             }
             bool isConnected;
             using (new WaitCursor())
             {
-                isConnected = database.ActiveSource(frmEdge.GetConnectionString());
+                isConnected = database.ConnectWithConnectionString(connectionStringForm.GetConnectionString());
             }
             if (!isConnected)
             {
-                ShowError(string.Format(Strings.bq(), dataProvider.ActiveSource));
+                ShowError(string.Format(Strings.bq(), dataProvider.LastErrorMessage));
                 return false;
             }
             return true;
@@ -736,7 +736,7 @@ namespace BlobViewer
             }
             if (!isConnected)
             {
-                ShowError(string.Format(Strings.br(), dataProvider.ActiveSource));
+                ShowError(string.Format(Strings.br(), dataProvider.LastErrorMessage));
                 return false;
             }
             return true;
@@ -775,10 +775,10 @@ namespace BlobViewer
                 ShowError(string.Format(Strings.bS(), frmWebAPI.GetHostText()));
                 return false;
             }
-            var mfaForm = new LoginForm();
-            mfaForm.ShowStatus(frmWebAPI.GetHostText());
+            var loginForm = new LoginForm();
+            loginForm.ShowStatus(frmWebAPI.GetHostText());
 
-            if (mfaForm.ShowDialog() != DialogResult.OK)
+            if (loginForm.ShowDialog() != DialogResult.OK)
             {
                 return false;
             }
@@ -787,7 +787,7 @@ namespace BlobViewer
             {
                 try
                 {
-                    var challenge = webAPIDB.RequestMfaChallenge(mfaForm.GetUserName(), mfaForm.GetPassword());
+                    var challenge = webAPIDB.RequestMfaChallenge(loginForm.GetUserName(), loginForm.GetPassword());
 
                     // A null challenge means no second factor is needed and the login goes
                     // straight to the final call.
@@ -796,7 +796,7 @@ namespace BlobViewer
 
                         if (challenge.UserChallengeToken == null)
                         {
-                            throw new Exception(((DataSourceBase)webAPIDB).ActiveSource);
+                            throw new Exception(webAPIDB.LastErrorMessage);
                         }
 
                         string mfaKey;
@@ -805,15 +805,15 @@ namespace BlobViewer
                         // type is used without asking.
                         if (challenge.UserChallengeTypes.Count > 1)
                         {
-                            ChoiceDialog mfaFormKeys = new ChoiceDialog();
-                            mfaFormKeys.Choice(challenge.UserChallengeTypes);
+                            ChoiceDialog choiceDialog = new ChoiceDialog();
+                            choiceDialog.SetChoices(challenge.UserChallengeTypes);
 
-                            if (mfaFormKeys.ShowDialog() != DialogResult.OK)
+                            if (choiceDialog.ShowDialog() != DialogResult.OK)
                             {
                                 return false;
                             }
 
-                            mfaKey = mfaFormKeys.Choice();
+                            mfaKey = choiceDialog.GetChoice();
                         }
                         else
                         {
@@ -823,25 +823,25 @@ namespace BlobViewer
                         // be delivered while the dialog waits.
                         webAPIDB.SubmitChallengeType(challenge.UserChallengeToken, mfaKey);
 
-                        PinDialog mfaFormCode = new PinDialog();
-                        mfaFormCode.Password = mfaKey;
+                        PinDialog pinDialog = new PinDialog();
+                        pinDialog.Password = mfaKey;
 
-                        if (mfaFormCode.ShowDialog() != DialogResult.OK)
+                        if (pinDialog.ShowDialog() != DialogResult.OK)
                         {
                             return false;
                         }
 
-                        webAPIDB.SubmitChallengeCode(challenge.UserChallengeToken, mfaFormCode.Password);
+                        webAPIDB.SubmitChallengeCode(challenge.UserChallengeToken, pinDialog.Password);
                     }
                     // Runs for both paths, with or without a challenge. Any exception in this
                     // block is reported as a login failure for the user name.
-                    webAPIDB.ActiveSource();
+                    webAPIDB.VerifyLogin();
                     return true;
                 }
                 catch (Exception ex)
                 {
                     Log.Error(ex);
-                    ShowError(string.Format(Strings.bQ(), mfaForm.GetUserName()));
+                    ShowError(string.Format(Strings.bQ(), loginForm.GetUserName()));
                     return false;
                 }
             }
@@ -883,13 +883,13 @@ namespace BlobViewer
         /// <summary>
         /// Hiding also unbinds the grid, so a failed run never leaves a stale result on screen.
         /// </summary>
-        private void ShowResults(bool p)
+        private void ShowResults(bool visible)
         {
-            saveResultsButton.Visible = p;
-            resultCountCaptionLabel.Visible = p;
-            resultCountLabel.Visible = p;
-            fillColumnsCheckBox.Visible = p;
-            if (!p)
+            saveResultsButton.Visible = visible;
+            resultCountCaptionLabel.Visible = visible;
+            resultCountLabel.Visible = visible;
+            fillColumnsCheckBox.Visible = visible;
+            if (!visible)
             {
                 resultsGrid.DataSource = null;
             }
@@ -916,11 +916,11 @@ namespace BlobViewer
             try
             {
                 DataSet result = null;
-                bool hasMultiResultSets = false;
+                bool isNonSelectQuery = false;
 
-                // Text the provider flags as producing several result sets runs only after the
-                // user confirms. Its results are not shown in the grid.
-                if (dataProvider.IsPlainTable(queries))
+                // Text that is not a select runs only after the user confirms. Its results are not
+                // shown in the grid.
+                if (dataProvider.IsNonSelectQuery(queries))
                 {
                     if (MessageBox.Show(Strings.bt(), Strings.bU(), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) !=
                         DialogResult.Yes)
@@ -928,15 +928,15 @@ namespace BlobViewer
                         executeButton.Enabled = true;
                         return;
                     }
-                    hasMultiResultSets = true;
+                    isNonSelectQuery = true;
                 }
 
                 // The text is split on the separator chosen in the combo box. Each statement runs
                 // in order, and only the result of the last one is kept for display.
-                var query = queries.Split(new string[] { separatorComboBox.Text }, StringSplitOptions.RemoveEmptyEntries);
-                foreach (var query0 in query)
+                var statements = queries.Split(new string[] { separatorComboBox.Text }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (var statement in statements)
                 {
-                    var q = query0.Trim();
+                    var q = statement.Trim();
                     if (q.Length > 0)
                     {
                         Log.Debug(string.Format(Strings.bu(), q));
@@ -946,7 +946,7 @@ namespace BlobViewer
 
                 // For a single-result run, a missing table is an error and goes to the catch
                 // below. It is then not added to the back stack or the history.
-                if (!hasMultiResultSets)
+                if (!isNonSelectQuery)
                 {
                     if (result == null || result.Tables.Count <= 0)
                     {
@@ -971,13 +971,13 @@ namespace BlobViewer
                 {
                     queryHistory.Add(queries);
                 }
-                if ((queryHistory.Count > MaxHistory))
+                if (queryHistory.Count > MaxHistory)
                 {
                     queryHistory.RemoveAt(0);
                 }
                 UpdateNavigationButtons();
 
-                if (hasMultiResultSets)
+                if (isNonSelectQuery)
                 {
                     ShowResults(false);
                     MessageBox.Show(Strings.bv());
@@ -1166,7 +1166,7 @@ namespace BlobViewer
         private void splashWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             // Close the About form. 
-            progressForm.Close();
+            aboutDialog.Close();
         }
 
         /// <summary>
@@ -1180,10 +1180,10 @@ namespace BlobViewer
                 //Trigger splash form here
                 splashWorker.RunWorkerAsync();
 
-                progressForm = new AboutDialog(Strings.bw());
-                progressForm.SetCloseVisible = false;
-                progressForm.SetMiddleText = versionText;
-                progressForm.ShowDialog();
+                aboutDialog = new AboutDialog(Strings.bw());
+                aboutDialog.SetCloseVisible = false;
+                aboutDialog.SetMiddleText = versionText;
+                aboutDialog.ShowDialog();
             }
         }
 
@@ -1193,13 +1193,13 @@ namespace BlobViewer
         /// </summary>
         private void aboutMenuItem_Click(object sender, EventArgs e)
         {
-            if (progressForm == null)
+            if (aboutDialog == null)
             {
-                progressForm = new AboutDialog(Strings.bw());
-                progressForm.SetMiddleText = versionText;
+                aboutDialog = new AboutDialog(Strings.bw());
+                aboutDialog.SetMiddleText = versionText;
             }
-            progressForm.SetCloseVisible = true;
-            progressForm.ShowDialog();
+            aboutDialog.SetCloseVisible = true;
+            aboutDialog.ShowDialog();
         }
 
         /// <summary>
@@ -1247,7 +1247,7 @@ namespace BlobViewer
         /// Worked example: with the stack at [A, B, C], the editor gets B and both C and B are
         /// removed, leaving [A]. Running B then pushes it again, giving [A, B].
         /// </summary>
-        private void backButton_Click(object sedsender, EventArgs e)
+        private void backButton_Click(object sender, EventArgs e)
         {
             CurrentQueryBox().Text = queryStack[queryStack.Count - 2];
             queryStack.RemoveAt(queryStack.Count - 1);
@@ -1277,9 +1277,9 @@ namespace BlobViewer
                     this.CurrentQueryBox().Text = reader.ReadToEnd();
                     reader.Close();
                 }
-                catch (Exception ey)
+                catch (Exception ex)
                 {
-                    MessageBox.Show(ey.ToString(), Strings.bx(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(ex.ToString(), Strings.bx(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
         }
@@ -1467,9 +1467,9 @@ namespace BlobViewer
                 var c = this.GetCell(e.RowIndex, e.ColumnIndex);
                 if (c.Value is byte[] || IsBase64(c))
                 {
-                    using (BlobViewerForm x = new BlobViewerForm(c))
+                    using (BlobViewerForm viewer = new BlobViewerForm(c))
                     {
-                        x.ShowDialog();
+                        viewer.ShowDialog();
                     }
                 }
             }
@@ -1549,22 +1549,22 @@ namespace BlobViewer
             }
         }
 
-        private void ShowToolTip(string p)
+        private void ShowToolTip(string tip)
         {
             toolTipShown = true;
             var pt = resultsGrid.PointToClient(Control.MousePosition);
             // Converts grid coordinates to form coordinates by adding the offsets of the lower
             // split panel, the group box and the grid. The tip closes after 2000 ms.
-            toolTip.Show(p, this, pt.X, splitContainer.Panel2.Top + resultsGroupBox.Top + resultsGrid.Top + pt.Y, 2000);
+            toolTip.Show(tip, this, pt.X, splitContainer.Panel2.Top + resultsGroupBox.Top + resultsGrid.Top + pt.Y, 2000);
         }
 
         private void historyButton_Click(object sender, System.EventArgs e)
         {
-            ListPickerDialog fh = new ListPickerDialog();
-            fh.SetChoices = storedQueries;
-            if (fh.ShowDialog() == DialogResult.OK)
+            ListPickerDialog picker = new ListPickerDialog();
+            picker.SetChoices = storedQueries;
+            if (picker.ShowDialog() == DialogResult.OK)
             {
-                CurrentQueryBox().Text = fh.SelectedChoice;
+                CurrentQueryBox().Text = picker.SelectedChoice;
                 if (CurrentQueryBox().Text.Length > 0)
                 {
                     ExecuteQuery();
@@ -1579,11 +1579,11 @@ namespace BlobViewer
         private string GetTableDefinition(string tbl)
         {
             var DDLSql = string.Format(Strings.Cg(), tbl);
-            DataSet els = dataProvider.Query(DDLSql);
+            DataSet result = dataProvider.Query(DDLSql);
             string ddl = null;
-            if (els != null && els.Tables.Count > 0 && els.Tables[0].Rows.Count > 0 && els.Tables[0].Rows[0][0] != DBNull.Value)
+            if (result != null && result.Tables.Count > 0 && result.Tables[0].Rows.Count > 0 && result.Tables[0].Rows[0][0] != DBNull.Value)
             {
-                ddl = els.Tables[0].Rows[0].Field<string>(0);
+                ddl = result.Tables[0].Rows[0].Field<string>(0);
             }
             return ddl;
         }
@@ -1621,7 +1621,7 @@ namespace BlobViewer
             // A copy is walked: Mono's tab collection shifts under each removal.
             foreach (TabPage tp in new System.Collections.ArrayList(this.queryTabs.TabPages))
             {
-                if (!(tp.Equals(selected)))
+                if (!tp.Equals(selected))
                 {
                     this.queryTabs.TabPages.Remove(tp);
                 }

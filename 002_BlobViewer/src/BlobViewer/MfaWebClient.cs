@@ -29,20 +29,20 @@ namespace BlobViewer
             return ConvertResultToDataSet(restAPIClient.Query<Dictionary<string, string>>(Translate(query)));
         }
 
-        public bool Connect(string serverName, bool useHttps = false, int serverPort = 8443)
+        public bool Connect(string serverName, bool ignoreCertificateErrors = false, int serverPort = 8443)
         {
             // Any earlier client logs out first, so one instance holds one session.
             Disconnect();
-            restAPIClient = new Net2ApiClient(serverName, serverPort, 10000, useHttps);
+            restAPIClient = new Net2ApiClient(serverName, serverPort, Net2ApiClient.DefaultTimeout, ignoreCertificateErrors);
             try
             {
                 // The alarm status call serves as the reachability check. Any exception means not
-                // connected, and its message goes to ActiveSource.
+                // connected, and its message goes to LastErrorMessage.
                 return restAPIClient.GetServerAlarmStatus() != null;
             }
             catch (Exception e)
             {
-                base.ActiveSource = e.Message;
+                base.LastErrorMessage = e.Message;
                 return false;
             }
         }
@@ -51,16 +51,16 @@ namespace BlobViewer
         {
             RequireConnection(restAPIClient);
 
-            ApiMFAChallenge ret;
+            ApiMFAChallenge challenge;
             try
             {
-                ret = restAPIClient.Authenticate(null, username, password);
+                challenge = restAPIClient.Authenticate(null, username, password);
 
-                if (ret != null)
+                if (challenge != null)
                 {
                     // A challenge counts only with error "200", at least one challenge type and a
                     // non-blank token. Anything else becomes a failure.
-                    if (!"200".Equals(ret.Error) || ret.UserChallengeTypes == null || ret.UserChallengeTypes.Count <= 0 || string.IsNullOrWhiteSpace(ret.UserChallengeToken))
+                    if (!"200".Equals(challenge.Error) || challenge.UserChallengeTypes == null || challenge.UserChallengeTypes.Count <= 0 || string.IsNullOrWhiteSpace(challenge.UserChallengeToken))
                     {
                         throw new Exception("Invalid credentials");
                     }
@@ -69,12 +69,12 @@ namespace BlobViewer
             catch (Exception e)
             {
                 // On failure the caller gets an empty challenge rather than an exception. The
-                // reason is left in ActiveSource.
-                ret = new ApiMFAChallenge();
-                base.ActiveSource = e.Message;
+                // reason is left in LastErrorMessage.
+                challenge = new ApiMFAChallenge();
+                base.LastErrorMessage = e.Message;
             }
 
-            return ret;
+            return challenge;
         }
 
         public void SubmitChallengeType(string challengeToken, string challengeType)
@@ -118,10 +118,9 @@ namespace BlobViewer
         }
 
         /// <summary>
-        /// Hides the base property with a method. Through a DataSourceBase reference, ActiveSource
-        /// still means the error message.
+        /// Asks for the signed-in operator; throws when the sign-in did not succeed.
         /// </summary>
-        public new void ActiveSource()
+        public void VerifyLogin()
         {
             restAPIClient.GetCurrentUser();
         }

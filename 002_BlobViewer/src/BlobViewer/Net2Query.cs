@@ -90,11 +90,11 @@ namespace BlobViewer
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			int num = msg.WParam.ToInt32();
+			int keyCode = msg.WParam.ToInt32();
 			// Enter (13) accepts and Escape (27) cancels. The base handler still runs after Close.
-			if (num != 13)
+			if (keyCode != (int)Keys.Enter)
 			{
-				if (num == 27)
+				if (keyCode == (int)Keys.Escape)
 				{
 					this.Close();
 				}
@@ -239,10 +239,10 @@ namespace BlobViewer
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			int num = msg.WParam.ToInt32();
-			if (num != 13)
+			int keyCode = msg.WParam.ToInt32();
+			if (keyCode != (int)Keys.Enter)
 			{
-				if (num == 27)
+				if (keyCode == (int)Keys.Escape)
 				{
 					this.Close();
 				}
@@ -441,7 +441,7 @@ namespace BlobViewer
 			this.contentPanel.Size = new Size(673, 310);
 			this.contentPanel.TabIndex = 0;
 			this.mailPictureBox.Cursor = Cursors.Hand;
-			this.mailPictureBox.Image = (Image)Resources.mail;
+			this.mailPictureBox.Image = Resources.mail;
 			this.mailPictureBox.Location = new Point(577, 219);
 			this.mailPictureBox.Name = Strings.cW();
 			this.mailPictureBox.Size = new Size(48, 44);

@@ -76,11 +76,11 @@ namespace BlobViewer
             // control has focus.
             switch (msg.WParam.ToInt32())
             {
-                case 13:
+                case (int)Keys.Enter:
                     accepted = true;
                     Close();
                     break;
-                case 27:
+                case (int)Keys.Escape:
                     Close();
                     break;
             }
@@ -145,7 +145,7 @@ namespace BlobViewer
             Controls.Add(valueLabel);
             Font = new Font(Strings.K(), 11.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
             FormBorderStyle = FormBorderStyle.FixedDialog;
-            Icon = (System.Drawing.Icon)resources.GetObject(Strings.k());
+            Icon = (Icon)resources.GetObject(Strings.k());
             Margin = new Padding(4);
             MaximizeBox = false;
             MinimizeBox = false;

@@ -50,7 +50,7 @@ namespace BlobViewer
         /// Error text comes from the session, not from a stored message. This throws OemException
         /// when no operator is signed in.
         /// </summary>
-        public new string ActiveSource
+        public new string LastErrorMessage
         {
             get
             {
@@ -378,11 +378,11 @@ namespace BlobViewer
             return GetTimesheetUsersDetail(dialog.Number);
         }
 
-        private DataSet GetTimesheetUsersDetail(int pTimesheetUsersDetail)
+        private DataSet GetTimesheetUsersDetail(int year)
         {
             RequireConnection(dataSourceNet2CL);
 
-            return dataSourceNet2CL.GetTimesheetUsersDetail(pTimesheetUsersDetail);
+            return dataSourceNet2CL.GetTimesheetUsersDetail(year);
         }
 	}
 }

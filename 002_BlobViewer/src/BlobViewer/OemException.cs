@@ -6,6 +6,6 @@ namespace BlobViewer
     /// </summary>
     public class OemException : System.Exception
     {
-        public OemException(string message) : base(message) { ; }
+        public OemException(string message) : base(message) { }
     }
 }

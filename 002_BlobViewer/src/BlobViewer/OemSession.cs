@@ -16,7 +16,7 @@ namespace BlobViewer
     {
         private static readonly ILog LOG = LogManager.GetLogger(typeof(OemSession));
 
-        public static int DefaultPort = 500 + 1; // Port 501
+        public static int DefaultPort = 501;
 
         private OemClient oemClient;
 
@@ -206,10 +206,10 @@ namespace BlobViewer
             return oemClient.ViewIoBoardOutputs(pIoBoardID).IoBoardOutputsDataSource;
         }
 
-        public DataSet GetTimesheetUsersDetail(int pTimesheetUsersDetail)
+        public DataSet GetTimesheetUsersDetail(int year)
         {
             TestNet2SoftwareHouseIsAvailable();
-            return oemClient.ViewTimesheetUsersDetail(pTimesheetUsersDetail).TimesheetUsersDetailDataSource;
+            return oemClient.ViewTimesheetUsersDetail(year).TimesheetUsersDetailDataSource;
         }
 
         public DataSet GetOemSettings()
@@ -222,7 +222,7 @@ namespace BlobViewer
 
             DataTable t = ds.Tables.Add();
 
-            t.Columns.Add("SettingName", typeof(System.String));
+            t.Columns.Add("SettingName", typeof(string));
 
             foreach (string setting in viewOemSettings)
             {
@@ -294,13 +294,13 @@ namespace BlobViewer
         {
             TestNet2SoftwareHouseIsAvailable();
             // The single flag is wrapped in a one-row table so it can be shown as a result.
-            bool boo = oemClient.AreDoorsBeingSynchronised();
+            bool doorsBeingSynced = oemClient.AreDoorsBeingSynchronised();
 
             // Return the result.
             DataSet ds = new DataSet();
             DataTable t = ds.Tables.Add();
             t.Columns.Add("DoorsBeingSynced", typeof(bool));
-            t.Rows.Add(boo);
+            t.Rows.Add(doorsBeingSynced);
 
             return ds;
         }
@@ -388,7 +388,7 @@ namespace BlobViewer
         }
 
         /// <summary>
-        /// Throws OemException when no operator is signed in, so OemDataSource.ActiveSource can
+        /// Throws OemException when no operator is signed in, so OemDataSource.LastErrorMessage can
         /// throw too.
         /// </summary>
         public string GetLastError()

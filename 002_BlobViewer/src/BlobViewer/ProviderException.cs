@@ -5,6 +5,6 @@ namespace BlobViewer
     /// </summary>
     public class ProviderException : System.Exception
     {
-        public ProviderException(string message) : base(message) { ; }
+        public ProviderException(string message) : base(message) { }
     }
 }

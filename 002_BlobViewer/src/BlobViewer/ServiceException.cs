@@ -5,6 +5,6 @@ namespace BlobViewer
     /// </summary>
     public class ServiceException : System.Exception
     {
-        public ServiceException(string message) : base(message) { ; }
+        public ServiceException(string message) : base(message) { }
     }
 }

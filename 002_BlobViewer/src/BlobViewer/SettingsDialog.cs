@@ -117,11 +117,11 @@ namespace BlobViewer
         {
             switch (msg.WParam.ToInt32())
             {
-                case 13:
+                case (int)Keys.Enter:
                     accepted = true;
                     Close();
                     break;
-                case 27:
+                case (int)Keys.Escape:
                     Close();
                     break;
             }

@@ -23,8 +23,8 @@ namespace BlobViewer
 			}
 			catch (Exception ex)
 			{
-				// Failure returns false and leaves the reason in ActiveSource.
-				ActiveSource = ex.Message;
+				// Failure returns false and leaves the reason in LastErrorMessage.
+				LastErrorMessage = ex.Message;
 				return false;
 			}			
 		}

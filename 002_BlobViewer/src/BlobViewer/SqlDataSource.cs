@@ -4,7 +4,7 @@ namespace BlobViewer
 {
 	/// <summary>
 	/// SQL Server source. Connect signs in with Windows by server and database name;
-	/// ActiveSource(string) takes a full connection string.
+	/// ConnectWithConnectionString takes a full connection string.
 	/// </summary>
 	internal class SqlDataSource : DataSourceBase
 	{
@@ -24,16 +24,12 @@ namespace BlobViewer
 			}
 			catch (Exception ex)
 			{
-				base.ActiveSource = ex.Message;
+				base.LastErrorMessage = ex.Message;
 				return false;
 			}			
 		}
 		
-		/// <summary>
-		/// Hides the base property with a connecting method. Through a DataSourceBase reference,
-		/// the name still means the error message.
-		/// </summary>
-		public new bool ActiveSource(string connectionString)
+		public bool ConnectWithConnectionString(string connectionString)
 		{			
 			Disconnect();
 			
@@ -41,12 +37,12 @@ namespace BlobViewer
 			
 			try 
 			{
-				dataSourceSqlServer.ConnectIntegrated(connectionString);
+				dataSourceSqlServer.ConnectWithConnectionString(connectionString);
 				return true;
 			}
 			catch (Exception ex)
 			{
-				base.ActiveSource = ex.Message;
+				base.LastErrorMessage = ex.Message;
 				return false;
 			}			
 		}

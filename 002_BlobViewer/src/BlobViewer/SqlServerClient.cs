@@ -6,7 +6,7 @@ using log4net;
 namespace BlobViewer
 {
     /// <summary>
-    /// Wraps one SqlConnection. Query needs Connect or ConnectIntegrated to have run first, and
+    /// Wraps one SqlConnection. Query needs Connect or ConnectWithConnectionString to have run first, and
     /// Disconnect may be called any number of times.
     /// </summary>
     public class SqlServerClient
@@ -32,7 +32,7 @@ namespace BlobViewer
             LOG.Debug("Connection OPEN.");
         }
 
-        public void ConnectIntegrated(string connectionString)
+        public void ConnectWithConnectionString(string connectionString)
         {
             LOG.Debug("OpenConnection(connectionString) OUT");
 

@@ -99,7 +99,7 @@ namespace BlobViewer
             const string SQL4 = "'~DECIMALNUMBER~'";
             const string SQL5 = "'~ANYTHINGELSE~'";
 
-            MatchEvaluator me1 = delegate(Match m)
+            MatchEvaluator evaluator = delegate(Match m)
             {
                 // With canReturnNull false, x = '''a''' becomes x = ~ANYTHINGELSE~, and the quotes
                 // are dropped.
@@ -153,7 +153,7 @@ namespace BlobViewer
 
             // Unlike the trim methods, null text is not passed through; Regex.Replace throws
             // ArgumentNullException.
-            return Regex.Replace(text, SQLPattern, me1, RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace);
+            return Regex.Replace(text, SQLPattern, evaluator, RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace);
         }
     }
 }

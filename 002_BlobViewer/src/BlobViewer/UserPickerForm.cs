@@ -99,7 +99,7 @@ namespace BlobViewer
 		{
 			int userId = Net2Query.Properties.Settings.Default.Net2UserId;
 			userComboBox.Items.Clear();
-			bool flag = false;
+			bool storedUserFound = false;
 			foreach (KeyValuePair<int, string> item in users)
 			{
 				// Keeps non-negative ids and the single negative id -2; any other negative key is
@@ -114,13 +114,13 @@ namespace BlobViewer
 					if (userItem.GetId() == userId)
 					{
 						userComboBox.SelectedIndex = index;
-						flag = true;
+						storedUserFound = true;
 					}
 				}
 			}
 			// Falls back to the first entry when the stored id is absent; an empty list leaves
 			// nothing selected.
-			if (!flag && userComboBox.Items.Count > 0)
+			if (!storedUserFound && userComboBox.Items.Count > 0)
 			{
 				userComboBox.SelectedIndex = 0;
 			}
@@ -157,12 +157,12 @@ namespace BlobViewer
 			switch (msg.WParam.ToInt32())
 			{
 			default:
-				if (msg.WParam.ToInt32() == 27)
+				if (msg.WParam.ToInt32() == (int)Keys.Escape)
 				{
 					Close();
 				}
 				break;
-			case 13:
+			case (int)Keys.Enter:
 				accepted = true;
 				Close();
 				break;
