@@ -71,7 +71,7 @@ namespace BlobViewer
         /// Guard for every view call. It also throws after a link drop until a reconnect signs the
         /// operator in again.
         /// </summary>
-        private void TestNet2SoftwareHouseIsAvailable()
+        private void CheckClient()
         {
             if (!userConnected)
             {
@@ -120,7 +120,7 @@ namespace BlobViewer
 
         public DataSet QueryDatabase(string pQuery)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
 
             // QueryDb reports failure only as null. The reason is then read from LastErrorMessage
             // and carried in the exception.
@@ -136,85 +136,85 @@ namespace BlobViewer
 
         public DataSet GetAccessLevels()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewAccessLevels().AccessLevelsDataSource;
         }
 
         public DataSet GetAccessLevelDetail(int pAccessLevelID)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewAccessLevelDetail(pAccessLevelID).AccessLevelDetailsDataSource;
         }
 
         public DataSet GetCardTemplates()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewCardTemplates().CardTemplatesDataSource;
         }
 
         public DataSet GetCardTypes()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewCardTypes().CardTypesDataSource;
         }
 
         public DataSet GetCustomDays()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewCustomDays().CustomDaysDataSource;
         }
 
         public DataSet GetCustomDayTypes()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewCustomDayTypes(false).CustomDayTypesDataSource;
         }
 
         public DataSet GetDepartments()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewDepartments().DepartmentsDataSource;
         }
 
         public DataSet GetDoors()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewDoors().DoorsDataSource;
         }
 
         public DataSet GetDoorGroups()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewDoorGroups().DoorGroupsDataSource;
         }
 
         public DataSet GetIoBoards()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewIoBoards().IOBoardsDataSource;
         }
 
         public DataSet GetIoBoardInputs(int pIoBoardID)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewIoBoardInputs(pIoBoardID).IoBoardInputsDataSource;
         }
 
         public DataSet GetIoBoardOutputs(int pIoBoardID)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewIoBoardOutputs(pIoBoardID).IoBoardOutputsDataSource;
         }
 
         public DataSet GetTimesheetUsersDetail(int year)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewTimesheetUsersDetail(year).TimesheetUsersDetailDataSource;
         }
 
         public DataSet GetOemSettings()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             // The settings come back as plain strings. They are wrapped in a one-column table so
             // they show like the other views.
             string[] viewOemSettings = oemClient.ViewOemSettings();
@@ -234,19 +234,19 @@ namespace BlobViewer
 
         public DataSet GetReportGroups()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewReportGroups().ReportGroupsDataSource;
         }
 
         public DataSet GetTimezones()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewTimezones().TimezonesDataSource;
         }
 
         public DataSet GetTimezoneSet(int pTimezoneId)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             ITimezones tz = oemClient.ViewTimezones(pTimezoneId, false);
             // No data for the id gives null rather than an exception.
             if (tz == null)
@@ -270,13 +270,13 @@ namespace BlobViewer
 
         public DataSet GetUserAccessLevels(int pUserID)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewUserAccessLevelsAdvancedPermissions(pUserID).AccessLevelsDataSource;
         }
 
         public DataSet GetUserIndividualAccess(int pUserID)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewUserIndividualAccessAdvancedPermissions(pUserID).IndividualReaderAreasDataSource;
         }
 
@@ -286,13 +286,13 @@ namespace BlobViewer
         /// <returns></returns>
         public DataSet GetUserRecords()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.ViewUserRecords().UsersDataSource;
         }
 
         public DataSet GetDoorSyncStatus()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             // The single flag is wrapped in a one-row table so it can be shown as a result.
             bool doorsBeingSynced = oemClient.AreDoorsBeingSynchronised();
 
@@ -307,7 +307,7 @@ namespace BlobViewer
 
         public DataSet GetCards(int pUserID)
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             // Each card id becomes one row. An empty list gives a table with a column and no rows.
             List<int> cards = oemClient.ViewCards(pUserID);
 
@@ -393,7 +393,7 @@ namespace BlobViewer
         /// </summary>
         public string GetLastError()
         {
-            TestNet2SoftwareHouseIsAvailable();
+            CheckClient();
             return oemClient.LastErrorMessage;
         }
     }
